@@ -927,6 +927,42 @@ public class GetReports
         return headerSet;
     }
 
+    /// <summary>
+    /// Runs a procedure with no parameters and returns its first result as a table of the given
+    /// name.
+    /// </summary>
+    public DataTable ExecuteQuery(string procedure, string tableName)
+    {
+        try
+        {
+            DataTable table = GetDataSet(procedure).Tables[0];
+            table.TableName = tableName;
+            return table;
+        }
+        catch (Exception ex)
+        {
+            throw ex;
+        }
+    }
+
+    /// <summary>
+    /// Returns 1 when the licence holds the page, else 0.
+    /// </summary>
+    public int CheckPageExistsInLicense(int pageId)
+    {
+        try
+        {
+            Hashtable htPage = new Hashtable();
+            htPage.Add("@PageId", pageId);
+            DataSet dsPage = GetDataSet("Proc_OL_CheckPageExistsInLicense", htPage);
+            return dsPage.Tables.Count > 0 && dsPage.Tables[0].Rows.Count > 0 ? 1 : 0;
+        }
+        catch (Exception ex)
+        {
+            throw ex;
+        }
+    }
+
     public DataSet getMinLevel()
     {
         DataSet headerSet1 = new DataSet();

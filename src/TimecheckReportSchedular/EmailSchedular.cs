@@ -280,7 +280,7 @@ namespace TimecheckReportSchedular
             // employees, though.
             try
             {
-                ds = this.objGetReports.GetDataSet("Proc_TA_EmployeeDetailsForRemainder", null);
+                ds = GetReports.GetDataSet("Proc_TA_EmployeeDetailsForRemainder", null);
                 Hashtable ht = new Hashtable();
                 string body = string.Empty;
 
@@ -291,7 +291,7 @@ namespace TimecheckReportSchedular
                     ht.Clear();
                     ht.Add("@EmployeeId", dataRow["Employee_Id"]);
                     ht.Add("@Type", "L");
-                    dsLeave = objGetReports.GetDataSet("Proc_Ta_GetFutureLeaveRecordsEmployees_ForEmailTriggering", ht);
+                    dsLeave = GetReports.GetDataSet("Proc_Ta_GetFutureLeaveRecordsEmployees_ForEmailTriggering", ht);
 
                     if (dsLeave.Tables.Count > 0)
                     {
@@ -306,7 +306,7 @@ namespace TimecheckReportSchedular
                     dsLeave.Tables.Clear();
                     ht.Add("@EmployeeId", dataRow["Employee_Id"]);
                     ht.Add("@Type", "P");
-                    dsLeave = objGetReports.GetDataSet("Proc_Ta_GetFutureLeaveRecordsEmployees_ForEmailTriggering", ht);
+                    dsLeave = GetReports.GetDataSet("Proc_Ta_GetFutureLeaveRecordsEmployees_ForEmailTriggering", ht);
                     if (dsLeave.Tables.Count > 0)
                     {
                         if (dsLeave.Tables[0].Rows.Count > 0)
@@ -319,7 +319,7 @@ namespace TimecheckReportSchedular
                     dsLeave.Tables.Clear();
                     ht.Add("@EmployeeId", dataRow["Employee_Id"]);
                     ht.Add("@Type", "D");
-                    dsLeave = objGetReports.GetDataSet("Proc_Ta_GetFutureLeaveRecordsEmployees_ForEmailTriggering", ht);
+                    dsLeave = GetReports.GetDataSet("Proc_Ta_GetFutureLeaveRecordsEmployees_ForEmailTriggering", ht);
                     if (dsLeave.Tables.Count > 0)
                     {
                         if (dsLeave.Tables[0].Rows.Count > 0)
@@ -366,7 +366,7 @@ namespace TimecheckReportSchedular
                     dsLeave.Tables.Clear();
                     ht.Add("@EmployeeId", dataRow["Employee_Id"]);
                     ht.Add("@Type", "PP");
-                    dsLeave = objGetReports.GetDataSet("Proc_Ta_GetFutureLeaveRecordsEmployees_ForEmailTriggering", ht);
+                    dsLeave = GetReports.GetDataSet("Proc_Ta_GetFutureLeaveRecordsEmployees_ForEmailTriggering", ht);
 
                     if (dsLeave.Tables.Count > 0)
                     {
@@ -381,7 +381,7 @@ namespace TimecheckReportSchedular
                     dsLeave.Tables.Clear();
                     ht.Add("@EmployeeId", dataRow["Employee_Id"]);
                     ht.Add("@Type", "LP");
-                    dsLeave = objGetReports.GetDataSet("Proc_Ta_GetFutureLeaveRecordsEmployees_ForEmailTriggering", ht);
+                    dsLeave = GetReports.GetDataSet("Proc_Ta_GetFutureLeaveRecordsEmployees_ForEmailTriggering", ht);
 
                     if (dsLeave.Tables.Count > 0)
                     {
