@@ -171,8 +171,11 @@ CREATE TABLE TA_Tbl_EmailScheduleStatus (
 );
 
 -- Default settings: one date and time format, one active language, one mail configuration
--- pointing at the SMTP server on this machine.
+-- pointing at the SMTP server on this machine. Mail authentication is on, since Mono's SmtpClient
+-- refuses the Windows default credentials that the service uses when it is off; the password is
+-- stored encrypted as SendMail decrypts it.
 INSERT INTO TA_Tbl_DateTimeFormat (DateFormat, TimeFormat) VALUES ('dd/MM/yyyy', 'hh:mm tt');
 INSERT INTO TA_Tbl_Language (Language_Name, IsActive) VALUES ('English', 1), ('Arabic', 0);
-INSERT INTO TA_Tbl_MailConfiguration (FromEmailId, SMTPClientHost, SMTPPort, SSLEnable, MailAuthentication)
-VALUES ('timecheck@localhost', '127.0.0.1', 2525, 0, 0);
+INSERT INTO TA_Tbl_MailConfiguration (FromEmailId, SMTPClientHost, SMTPPort, SSLEnable, MailAuthentication,
+  MailAuthenticateUser, MailAuthenticatePassword)
+VALUES ('timecheck@localhost', '127.0.0.1', 2525, 0, 1, 'timecheck', 'Vodws1GPozcnEknn29+pusULgFIs5bYyX3Dhy8IWO3E=');

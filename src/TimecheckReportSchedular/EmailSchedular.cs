@@ -1495,7 +1495,7 @@ namespace TimecheckReportSchedular
                                                 rptDoc.SetParameterValue("DtFormat", DateFormat, "WeekDayDetails");
                                                 rptDoc.SetParameterValue("TimeFormat", TimeFormat, "WeekDayDetails");
                                             }
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -1586,7 +1586,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -1656,7 +1656,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -1732,7 +1732,7 @@ namespace TimecheckReportSchedular
                                                 rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                                 rptDoc.SetParameterValue("DtFormat", DateFormat);
                                                 rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                                EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                                EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                             }
                                             else
                                             {
@@ -1778,7 +1778,7 @@ namespace TimecheckReportSchedular
                                                 rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                                 rptDoc.SetParameterValue("DtFormat", DateFormat);
                                                 rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                                EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                                EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                             }
                                             else
                                             {
@@ -1852,7 +1852,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
 
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -1932,7 +1932,7 @@ namespace TimecheckReportSchedular
                                     rptDoc.Database.Tables["permissionunplanned"].SetDataSource(dsReportPermissionUnplanned.Tables[0]);
                                     rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
 
-                                    EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                    EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                 }
                                 else
                                 {
@@ -2002,7 +2002,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -2075,7 +2075,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -2149,7 +2149,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -2238,7 +2238,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -2310,7 +2310,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -2381,7 +2381,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -2467,7 +2467,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -2559,7 +2559,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -2706,7 +2706,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
 
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -2792,7 +2792,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
 
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -2863,7 +2863,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -2935,7 +2935,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
 
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -3008,7 +3008,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
 
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -3081,7 +3081,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
 
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -3244,7 +3244,7 @@ namespace TimecheckReportSchedular
                                                 rptDoc.SetParameterValue("DtFormat", DateFormat);
                                                 rptDoc.SetParameterValue("TimeFormat", TimeFormat);
 
-                                                EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                                EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                             }
                                             else
                                             {
@@ -3299,7 +3299,7 @@ namespace TimecheckReportSchedular
                                                 rptDoc.SetParameterValue("ToDate", ToDateInReport);
                                                 rptDoc.SetParameterValue("Display", "Both");
 
-                                                EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                                EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                             }
                                             else
                                             {
@@ -3377,7 +3377,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
 
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -3479,7 +3479,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
 
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -3565,7 +3565,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
 
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -3632,7 +3632,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
@@ -3705,7 +3705,7 @@ namespace TimecheckReportSchedular
                                             rptDoc.Database.Tables["Table_1"].SetDataSource(dsReportHeader.Tables[0]);
                                             rptDoc.SetParameterValue("DtFormat", DateFormat);
                                             rptDoc.SetParameterValue("TimeFormat", TimeFormat);
-                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, ExePath);
+                                            EmailSendWithAttachment(FileFormat, EmailContent, Subject, ToEmail, CCEmail, ReportName, rptDoc, path);
                                         }
                                         else
                                         {
