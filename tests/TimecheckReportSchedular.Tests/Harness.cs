@@ -55,7 +55,7 @@ namespace TimecheckReportSchedular.Tests
             var keep = new[] { "ta_tbl_datetimeformat", "ta_tbl_language", "ta_tbl_mailconfiguration" };
             foreach (object[] row in Rows("SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE() AND TABLE_TYPE = 'BASE TABLE'"))
                 if (!keep.Contains(((string)row[0]).ToLowerInvariant()))
-                    Exec("DELETE FROM `" + row[0] + "`");
+                    Exec("TRUNCATE TABLE `" + row[0] + "`");
             Exec("UPDATE TA_Tbl_Language SET IsActive = (Language_Name = 'English')");
         }
 
