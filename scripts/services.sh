@@ -1,8 +1,8 @@
 #!/usr/bin/env bash
 # Installs what is missing (Debian's Mono, MariaDB server, aiosmtpd), starts MariaDB on
 # 127.0.0.1:33306 with a private data folder and the SMTP server on 127.0.0.1:2525 (mail kept as a
-# Maildir), then loads the schema under src/Database into the TimeCheck database.
-# Everything it keeps at run time lies under .run/ in the checkout.
+# Maildir), then loads the schema under src/Database into the TimeCheck database where it is missing
+# (with --reload: always, dropping what was there). Everything it keeps lies under .run/.
 set -euo pipefail
 top=$(cd "$(dirname "$0")/.." && pwd)
 run="$top/.run"
@@ -41,6 +41,10 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null; then
   done
 fi
 
+if [ "${1:-}" != --reload ] && [ -n "$(mariadb --socket="$sock" -uroot -N -e "SHOW DATABASES LIKE 'TimeCheck'")" ]; then
+  echo "MariaDB on 127.0.0.1:33306 (database TimeCheck kept), SMTP on 127.0.0.1:2525 (mail in $run/mail)"
+  exit 0
+fi
 {
   echo "DROP DATABASE IF EXISTS TimeCheck; CREATE DATABASE TimeCheck;"
   for host in localhost %; do
