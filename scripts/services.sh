@@ -33,8 +33,11 @@ fi
 
 if ! (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null; then
   mkdir -p "$run/mail/cur" "$run/mail/new" "$run/mail/tmp"
-  nohup /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$run/mail" \
-    >"$run/smtp.log" 2>&1 &
+  # Mono sends an ASCII mail body as 7bit without folding its lines (the reminder and late-entry
+  # tables are one long line), so the server takes lines longer than aiosmtpd's default 1001, as
+  # common mail servers do.
+  nohup /usr/bin/python3 -c 'import sys; from aiosmtpd import main, smtp; smtp.SMTP.line_length_limit = 1 << 20; sys.argv[0] = "aiosmtpd"; main.main()' \
+    -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$run/mail" >"$run/smtp.log" 2>&1 &
   for _ in $(seq 30); do
     (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null && break
     sleep 1

@@ -7,6 +7,6 @@ top=$(cd "$(dirname "$0")/.." && pwd)
 mkdir -p "$top/.run"
 exec 9>"$top/.run/test.lock"
 flock 9
-"$top/scripts/services.sh" --reload
+"$top/scripts/services.sh" --reload 9>&-
 export MONO_EVENTLOG_TYPE="local:$top/.run/eventlog"
 dotnet test "$top/tests/TimecheckReportSchedular.Tests" --logger "console;verbosity=normal" "$@"
