@@ -376,6 +376,7 @@ public class GetReports
 
                 #region Report Early In
 
+                case ("Report_EarltEntry"):
                 case ("Report_EarlyEntry"):
                     ReportSet = GetDataSet("Proc_TA_RptEarlyEntry", hashtable1);
                     break;
@@ -386,6 +387,9 @@ public class GetReports
 
                 case ("Report_Late_Entry"):
                     ReportSet = GetDataSet("Proc_TA_RptLateIn", hashtable1);
+                    break;
+                case ("Report_Exception"):
+                    ReportSet = GetDataSet("Proc_TA_RptException", hashtable1);
                     break;
 
                 #endregion
@@ -774,6 +778,7 @@ public class GetReports
                 #endregion
 
                 #region Multi Lingual
+                case ("Report_FirstInPunchDifference"):
                 case ("System_MultiLingual"):
                     ReportSet = GetDataSet("Proc_TA_RptFirstInPunchDifference_email", hashtable1);
                     break;

@@ -1,20 +1,96 @@
--- Report_RawData: every punch in the range, with the employee and the level it belongs to.
--- Optional filters: @LevelId and @EmployeeId (NULL or empty for all).
+-- Report_RawData, and the helpers that the punch and attendance reports share.
+-- Optional filters of these reports: @LevelId (a level and the levels under it), @EmployeeId
+-- and @Gender; NULL or empty for all, a list ("3,5") for several.
 DELIMITER //
 
-CREATE PROCEDURE Proc_TA_rptRawData(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+-- 1 when the level is root or lies under it.
+CREATE FUNCTION fn_TA_LevelUnder(lvl INT, root INT) RETURNS TINYINT READS SQL DATA
 BEGIN
-  SELECT e.Employee_Id AS `Employee Id`,
-         CONCAT(e.Employee_FirstName, ' ', e.Employee_LastName) AS `Employee Name`,
-         e.CardNo, l.Level_Name AS `Level Name`,
+  DECLARE hops INT DEFAULT 0;
+  WHILE lvl IS NOT NULL AND hops < 20 DO
+    IF lvl = root THEN
+      RETURN 1;
+    END IF;
+    SET lvl = (SELECT Parent_Level_Id FROM TA_Tbl_Level WHERE Level_Id = lvl);
+    SET hops = hops + 1;
+  END WHILE;
+  RETURN 0;
+END //
+
+CREATE FUNCTION fn_TA_EmpInFilter(empId INT, lvl INT, gender VARCHAR(10), LevelId VARCHAR(200),
+  EmployeeId VARCHAR(2000), fGender VARCHAR(10)) RETURNS TINYINT READS SQL DATA
+BEGIN
+  DECLARE l VARCHAR(200) DEFAULT REPLACE(IFNULL(TRIM(LevelId), ''), ' ', '');
+  DECLARE e VARCHAR(2000) DEFAULT REPLACE(IFNULL(TRIM(EmployeeId), ''), ' ', '');
+  IF e NOT IN ('', '0') AND FIND_IN_SET(empId, e) = 0 THEN
+    RETURN 0;
+  END IF;
+  IF NULLIF(TRIM(fGender), '') IS NOT NULL AND NOT (gender <=> TRIM(fGender)) THEN
+    RETURN 0;
+  END IF;
+  IF l IN ('', '0') THEN
+    RETURN 1;
+  END IF;
+  WHILE l <> '' DO
+    IF fn_TA_LevelUnder(lvl, CAST(SUBSTRING_INDEX(l, ',', 1) AS SIGNED)) THEN
+      RETURN 1;
+    END IF;
+    SET l = IF(LOCATE(',', l) > 0, SUBSTRING(l, LOCATE(',', l) + 1), '');
+  END WHILE;
+  RETURN 0;
+END //
+
+-- Minutes as H:MM, negative with a leading '-'.
+CREATE FUNCTION fn_TA_Hours(m INT) RETURNS VARCHAR(20) DETERMINISTIC
+  RETURN IF(m IS NULL, NULL, CONCAT(IF(m < 0, '-', ''), FLOOR(ABS(m) / 60), ':', LPAD(ABS(m) % 60, 2, '0'))) //
+
+-- The shift of a day: a temporary allocation overrides the regular one; -1 is a day off.
+CREATE FUNCTION fn_TA_ShiftOn(emp INT, d DATE) RETURNS INT READS SQL DATA
+  RETURN COALESCE((SELECT Shift_Id FROM TA_Tbl_TempShiftAllocation WHERE Employee_Id = emp AND Allocation_Date = d),
+                  (SELECT Shift_Id FROM TA_Tbl_ShiftAllocation WHERE Employee_Id = emp AND Allocation_Date = d)) //
+
+DELIMITER ;
+
+CREATE VIEW vw_TA_Emp AS
+SELECT e.Employee_Id, TRIM(CONCAT(e.Employee_FirstName, ' ', e.Employee_LastName)) AS EmpName, e.CardNo,
+       e.Level_Id, l.Level_Name, e.Gender, e.EmployeeCategory, e.EmployeeType, e.IsActive
+FROM TA_Tbl_Employee e
+LEFT JOIN TA_Tbl_Level l ON l.Level_Id = e.Level_Id;
+
+-- Each punch with its neighbours of the same employee and day.
+CREATE VIEW vw_TA_PunchSeq AS
+SELECT Punch_Id, Employee_Id, Punch_DateTime, Punch_Type, Device, IsManual, Reason, DATE(Punch_DateTime) AS PunchDate,
+       LAG(Punch_Type) OVER w AS PrevType, LEAD(Punch_Type) OVER w AS NextType, LEAD(Punch_DateTime) OVER w AS NextTime
+FROM TA_Tbl_Punch
+WINDOW w AS (PARTITION BY Employee_Id, DATE(Punch_DateTime) ORDER BY Punch_DateTime, Punch_Id);
+
+-- Matching: an IN followed directly by an OUT of the same day is a pair; any other IN has no OUT
+-- and any other OUT no IN. One row a pair or lone punch.
+CREATE VIEW vw_TA_PunchPairs AS
+SELECT Employee_Id, PunchDate, Punch_DateTime AS InTime, NextTime AS OutTime, 1 AS Matched
+FROM vw_TA_PunchSeq WHERE Punch_Type = 'IN' AND NextType = 'OUT'
+UNION ALL
+SELECT Employee_Id, PunchDate, Punch_DateTime, NULL, 0
+FROM vw_TA_PunchSeq WHERE Punch_Type = 'IN' AND NOT (NextType <=> 'OUT')
+UNION ALL
+SELECT Employee_Id, PunchDate, NULL, Punch_DateTime, 0
+FROM vw_TA_PunchSeq WHERE Punch_Type = 'OUT' AND NOT (PrevType <=> 'IN');
+
+DELIMITER //
+
+-- Every punch in the range. Latest Punch is the employee's last punch in the range, which the
+-- latest-punch layout (any ReportType but 0) shows.
+CREATE PROCEDURE Proc_TA_rptRawData(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200),
+  IN EmployeeId VARCHAR(2000), IN Gender VARCHAR(10))
+BEGIN
+  SELECT e.Employee_Id AS `Employee Id`, e.EmpName AS `Employee Name`, e.CardNo, e.Level_Name AS `Level Name`,
          DATE(p.Punch_DateTime) AS `Date`, TIME(p.Punch_DateTime) AS `Time`,
-         p.Punch_Type AS `Type`, p.Device, p.IsManual
+         p.Punch_Type AS `Type`, p.Device, p.IsManual,
+         MAX(p.Punch_DateTime) OVER (PARTITION BY e.Employee_Id) AS `Latest Punch`
   FROM TA_Tbl_Punch p
-  JOIN TA_Tbl_Employee e ON e.Employee_Id = p.Employee_Id
-  LEFT JOIN TA_Tbl_Level l ON l.Level_Id = e.Level_Id
+  JOIN vw_TA_Emp e ON e.Employee_Id = p.Employee_Id
   WHERE DATE(p.Punch_DateTime) BETWEEN fn_ToDate(fromDat) AND fn_ToDate(ToDat)
-    AND (NULLIF(TRIM(LevelId), '') IS NULL OR e.Level_Id = CAST(LevelId AS SIGNED))
-    AND (NULLIF(TRIM(EmployeeId), '') IS NULL OR e.Employee_Id = CAST(EmployeeId AS SIGNED))
+    AND fn_TA_EmpInFilter(e.Employee_Id, e.Level_Id, e.Gender, LevelId, EmployeeId, Gender)
   ORDER BY e.Employee_Id, p.Punch_DateTime;
 END //
 
