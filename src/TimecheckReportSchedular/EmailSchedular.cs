@@ -1680,7 +1680,7 @@ namespace TimecheckReportSchedular
                         catch (Exception ex)
                         {
                             objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, DateTime.Now.ToString("yyyy-MM-dd"), 0);
-                            WriteErrorToEventLog("Function :", " Load Report : Report_RawData--->" + ex.Message);
+                            WriteErrorToEventLog("Function :", " Load Report : Report_GeneralMonthly_Attendance--->" + ex.Message);
                         }
                         break;
                     #endregion
