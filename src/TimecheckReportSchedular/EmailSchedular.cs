@@ -473,10 +473,9 @@ namespace TimecheckReportSchedular
                                 j = j + 1;
                                 k = k + 1;
                             }
-                            // Advances i one extra step on top of the loop's own increment.
-                            // Together with the loop increment, i moves past two rows, whatever
-                            // the size of the group.
-                            i = i + 1;
+                            // Together with the loop's own increment, i moves past the whole
+                            // group.
+                            i = i + dsExportToExcel.DefaultView.Count - 1;
                             j = 1;
 
                         }
@@ -657,9 +656,9 @@ namespace TimecheckReportSchedular
                                 j = j + 1;
                                 k = k + 1;
                             }
-                            // Together with the loop's own increment, this moves i past two rows
-                            // after a multi-row group, just as in the permission version.
-                            i = i + 1;
+                            // Together with the loop's own increment, this moves i past the whole
+                            // group, just as in the permission version.
+                            i = i + dsExportToExcel.DefaultView.Count - 1;
                             j = 1;
 
                         }
