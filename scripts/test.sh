@@ -9,4 +9,9 @@ exec 9>"$top/.run/test.lock"
 flock 9
 "$top/scripts/services.sh" --reload 9>&-
 export MONO_EVENTLOG_TYPE="local:$top/.run/eventlog"
-dotnet test "$top/tests/TimecheckReportSchedular.Tests" --logger "console;verbosity=normal" "$@"
+set +e
+dotnet test "$top/tests/TimecheckReportSchedular.Tests" --logger "console;verbosity=normal" "$@" | tee "$top/.run/test.log"
+rc=${PIPESTATUS[0]}
+count() { grep -oE "^ +$1: +[0-9]+" "$top/.run/test.log" | grep -oE '[0-9]+$' | tail -1; }
+echo "tests: $(count Passed || echo 0) passed, $(count Failed || echo 0) failed"
+exit "$rc"
