@@ -44,6 +44,10 @@ END //
 CREATE FUNCTION fn_TA_Hours(m INT) RETURNS VARCHAR(20) DETERMINISTIC
   RETURN IF(m IS NULL, NULL, CONCAT(IF(m < 0, '-', ''), FLOOR(ABS(m) / 60), ':', LPAD(ABS(m) % 60, 2, '0'))) //
 
+-- Minutes as HH:MM (none as 00:00).
+CREATE FUNCTION fn_TA_HoursText(m INT) RETURNS VARCHAR(12) DETERMINISTIC
+  RETURN CONCAT(LPAD(IFNULL(m, 0) DIV 60, 2, '0'), ':', LPAD(IFNULL(m, 0) MOD 60, 2, '0')) //
+
 -- The shift of a day: a temporary allocation overrides the regular one; -1 is a day off.
 CREATE FUNCTION fn_TA_ShiftOn(emp INT, d DATE) RETURNS INT READS SQL DATA
   RETURN COALESCE((SELECT Shift_Id FROM TA_Tbl_TempShiftAllocation WHERE Employee_Id = emp AND Allocation_Date = d),

@@ -3,17 +3,8 @@
 -- allocation overriding the regular one) that are neither a day off (Shift_Id -1) nor a holiday.
 -- A day's punches are those from six hours before its shift starts to six hours after it ends
 -- (a shift ending at or before its start ends the next day): its first IN and its last OUT.
--- Every procedure takes the range and the optional filters @LevelId and @EmployeeId (NULL or
--- empty for all).
-DELIMITER //
-
-CREATE FUNCTION fn_TA_HoursText(m INT) RETURNS VARCHAR(12) DETERMINISTIC
-  RETURN CONCAT(LPAD(m DIV 60, 2, '0'), ':', LPAD(m MOD 60, 2, '0')) //
-
-CREATE FUNCTION fn_TA_Matches(id INT, f VARCHAR(20)) RETURNS TINYINT DETERMINISTIC
-  RETURN NULLIF(TRIM(f), '') IS NULL OR id = CAST(f AS SIGNED) //
-
-DELIMITER ;
+-- Every procedure takes the range and the optional filters @LevelId and @EmployeeId (as the
+-- punch reports do, through fn_TA_EmpInFilter).
 
 CREATE VIEW vw_TA_WorkDay AS
 SELECT d.*,
@@ -62,7 +53,7 @@ BEGIN
          WorkDate AS `Date`, Shift_Name AS `Shift`, Shift_StartTime, TIME(FirstIn) AS InTime, fn_TA_HoursText(Minutes) AS LateBy
   FROM vw_TA_Exception
   WHERE Kind = 1 AND WorkDate BETWEEN fn_ToDate(fromDat) AND fn_ToDate(ToDat)
-    AND fn_TA_Matches(Level_Id, LevelId) AND fn_TA_Matches(Employee_Id, EmployeeId)
+    AND fn_TA_EmpInFilter(Employee_Id, Level_Id, Gender, LevelId, EmployeeId, NULL)
   ORDER BY WorkDate, Employee_Id;
 END //
 
@@ -72,7 +63,7 @@ BEGIN
          WorkDate AS `Date`, Shift_Name AS `Shift`, Shift_StartTime, TIME(FirstIn) AS InTime, fn_TA_HoursText(Minutes) AS EarlyBy
   FROM vw_TA_Exception
   WHERE Kind = 2 AND WorkDate BETWEEN fn_ToDate(fromDat) AND fn_ToDate(ToDat)
-    AND fn_TA_Matches(Level_Id, LevelId) AND fn_TA_Matches(Employee_Id, EmployeeId)
+    AND fn_TA_EmpInFilter(Employee_Id, Level_Id, Gender, LevelId, EmployeeId, NULL)
   ORDER BY WorkDate, Employee_Id;
 END //
 
@@ -82,7 +73,7 @@ BEGIN
          WorkDate AS `Date`, Shift_Name AS `Shift`, Shift_EndTime, TIME(LastOut) AS OutTime, fn_TA_HoursText(Minutes) AS EarlyBy
   FROM vw_TA_Exception
   WHERE Kind = 3 AND WorkDate BETWEEN fn_ToDate(fromDat) AND fn_ToDate(ToDat)
-    AND fn_TA_Matches(Level_Id, LevelId) AND fn_TA_Matches(Employee_Id, EmployeeId)
+    AND fn_TA_EmpInFilter(Employee_Id, Level_Id, Gender, LevelId, EmployeeId, NULL)
   ORDER BY WorkDate, Employee_Id;
 END //
 
@@ -92,7 +83,7 @@ BEGIN
          WorkDate AS `Date`, Shift_Name AS `Shift`, Shift_EndTime, TIME(LastOut) AS OutTime, fn_TA_HoursText(Minutes) AS LateBy
   FROM vw_TA_Exception
   WHERE Kind = 4 AND WorkDate BETWEEN fn_ToDate(fromDat) AND fn_ToDate(ToDat)
-    AND fn_TA_Matches(Level_Id, LevelId) AND fn_TA_Matches(Employee_Id, EmployeeId)
+    AND fn_TA_EmpInFilter(Employee_Id, Level_Id, Gender, LevelId, EmployeeId, NULL)
   ORDER BY WorkDate, Employee_Id;
 END //
 
@@ -104,7 +95,7 @@ BEGIN
          TIME(LastOut) AS OutTime, `Exception`, fn_TA_HoursText(Minutes) AS Duration
   FROM vw_TA_Exception
   WHERE WorkDate BETWEEN fn_ToDate(fromDat) AND fn_ToDate(ToDat)
-    AND fn_TA_Matches(Level_Id, LevelId) AND fn_TA_Matches(Employee_Id, EmployeeId)
+    AND fn_TA_EmpInFilter(Employee_Id, Level_Id, Gender, LevelId, EmployeeId, NULL)
   ORDER BY WorkDate, Employee_Id, Kind;
 END //
 
@@ -116,7 +107,7 @@ BEGIN
   FROM vw_TA_WorkDay w
   WHERE w.IsActive = 1 AND w.FirstIn IS NULL AND w.LastOut IS NULL
     AND w.WorkDate BETWEEN fn_ToDate(fromDat) AND fn_ToDate(ToDat)
-    AND fn_TA_Matches(w.Level_Id, LevelId) AND fn_TA_Matches(w.Employee_Id, EmployeeId)
+    AND fn_TA_EmpInFilter(w.Employee_Id, w.Level_Id, w.Gender, LevelId, EmployeeId, NULL)
     AND NOT EXISTS (SELECT 1 FROM TA_Tbl_LeaveApplication la WHERE la.Employee_Id = w.Employee_Id
                     AND la.Status = 'Approved' AND w.WorkDate BETWEEN la.Leave_FromDate AND la.Leave_ToDate)
   ORDER BY w.WorkDate, w.Employee_Id;
@@ -134,7 +125,7 @@ BEGIN
                SUM(IFNULL(FirstIn > StartAt + INTERVAL GraceIn MINUTE, 0)) AS LateDays
         FROM vw_TA_WorkDay
         WHERE WorkDate BETWEEN fn_ToDate(fromDat) AND fn_ToDate(ToDat)
-          AND fn_TA_Matches(Level_Id, LevelId) AND fn_TA_Matches(Employee_Id, EmployeeId)
+          AND fn_TA_EmpInFilter(Employee_Id, Level_Id, Gender, LevelId, EmployeeId, NULL)
         GROUP BY Employee_Id, EmployeeName, CardNo, Level_Name, Gender) t
   ORDER BY `Employee Id`;
 END //
@@ -148,7 +139,7 @@ BEGIN
   CREATE TEMPORARY TABLE tmp_TA_LessHours AS
     SELECT * FROM (SELECT w.*, TIMESTAMPDIFF(MINUTE, w.FirstIn, w.LastOut) AS Worked FROM vw_TA_WorkDay w
                    WHERE w.LastOut > w.FirstIn AND w.WorkDate BETWEEN fn_ToDate(fromDat) AND fn_ToDate(ToDat)
-                     AND fn_TA_Matches(w.Level_Id, LevelId) AND fn_TA_Matches(w.Employee_Id, EmployeeId)) d
+                     AND fn_TA_EmpInFilter(w.Employee_Id, w.Level_Id, w.Gender, LevelId, EmployeeId, NULL)) d
     WHERE Worked < MinWorkMinutes;
   IF IFNULL(TRIM(ReportType), '0') IN ('0', '') THEN
     SELECT Employee_Id AS `Employee Id`, EmployeeName AS `Employee Name`, CardNo, Level_Name AS `Level Name`, Gender,

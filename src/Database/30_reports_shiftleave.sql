@@ -1,5 +1,5 @@
 -- Shift allocation, leave, permission and on-duty reports. Optional filters everywhere:
--- @LevelId and @EmployeeId (NULL or empty for all).
+-- @LevelId and @EmployeeId (as the punch reports take them, through fn_TA_EmpInFilter).
 
 -- On-duty entries: time spent working away from the site. Status as for leave.
 CREATE TABLE TA_Tbl_OnDutyEntry (
@@ -27,7 +27,7 @@ CREATE FUNCTION fn_LeaveDays(lf DATE, lt DATE, sf VARCHAR(20), st VARCHAR(20), f
 -- The month grid both allocation reports share: one row per employee and month with an
 -- allocation in the range; columns name, id, Year, Month, days 1 to 31 (Shift_Id, -1 a day off,
 -- NULL outside the range or unallocated), Gender, then four columns the grid does not copy.
-CREATE PROCEDURE Proc_TA_ShiftAllocationGrid(IN src VARCHAR(64), IN f DATE, IN t DATE, IN lvl INT, IN emp INT, IN rel VARCHAR(50))
+CREATE PROCEDURE Proc_TA_ShiftAllocationGrid(IN src VARCHAR(64), IN f DATE, IN t DATE, IN lvl VARCHAR(200), IN emp VARCHAR(2000), IN rel VARCHAR(50))
 BEGIN
   DECLARE d INT DEFAULT 1;
   DECLARE agg, cols TEXT DEFAULT '';
@@ -42,18 +42,18 @@ BEGIN
     'FROM (SELECT a.Employee_Id, YEAR(a.Allocation_Date) AS Yr, MONTH(a.Allocation_Date) AS Mo', agg,
     ' FROM ', src, ' a WHERE a.Allocation_Date BETWEEN ? AND ? GROUP BY a.Employee_Id, Yr, Mo) g ',
     'JOIN TA_Tbl_Employee e ON e.Employee_Id = g.Employee_Id LEFT JOIN TA_Tbl_Level l ON l.Level_Id = e.Level_Id ',
-    'WHERE (? IS NULL OR e.Level_Id = ?) AND (? IS NULL OR e.Employee_Id = ?) AND (? IS NULL OR e.Religion = ?) ',
+    'WHERE fn_TA_EmpInFilter(e.Employee_Id, e.Level_Id, e.Gender, ?, ?, NULL) AND (? IS NULL OR e.Religion = ?) ',
     'ORDER BY e.Employee_Id, g.Yr, g.Mo');
   PREPARE grid FROM @grid;
-  EXECUTE grid USING f, t, lvl, lvl, emp, emp, rel, rel;
+  EXECUTE grid USING f, t, lvl, emp, rel, rel;
   DEALLOCATE PREPARE grid;
 END //
 
 CREATE PROCEDURE Proc_TA_RptShiftAllocation(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20), IN Religion VARCHAR(50))
-  CALL Proc_TA_ShiftAllocationGrid('TA_Tbl_ShiftAllocation', fn_ToDate(fromDat), fn_ToDate(ToDat), fn_SLFilterId(LevelId), fn_SLFilterId(EmployeeId), NULLIF(TRIM(Religion), '')) //
+  CALL Proc_TA_ShiftAllocationGrid('TA_Tbl_ShiftAllocation', fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId, NULLIF(TRIM(Religion), '')) //
 
 CREATE PROCEDURE Proc_TA_RptTempShiftAllocation(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20), IN Religion VARCHAR(50))
-  CALL Proc_TA_ShiftAllocationGrid('TA_Tbl_TempShiftAllocation', fn_ToDate(fromDat), fn_ToDate(ToDat), fn_SLFilterId(LevelId), fn_SLFilterId(EmployeeId), NULLIF(TRIM(Religion), '')) //
+  CALL Proc_TA_ShiftAllocationGrid('TA_Tbl_TempShiftAllocation', fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId, NULLIF(TRIM(Religion), '')) //
 
 -- Row 0 the from date, row 1 the to date, each as year, month, day.
 CREATE PROCEDURE GetDateMonthYear(IN `From` VARCHAR(50), IN `To` VARCHAR(50))
@@ -81,15 +81,14 @@ BEGIN
   WHERE e.IsActive = 1
     AND NOT EXISTS (SELECT 1 FROM TA_Tbl_ShiftAllocation a WHERE a.Employee_Id = e.Employee_Id AND a.Allocation_Date = days.dt)
     AND NOT EXISTS (SELECT 1 FROM TA_Tbl_TempShiftAllocation a WHERE a.Employee_Id = e.Employee_Id AND a.Allocation_Date = days.dt)
-    AND (fn_SLFilterId(LevelId) IS NULL OR e.Level_Id = fn_SLFilterId(LevelId))
-    AND (fn_SLFilterId(EmployeeId) IS NULL OR e.Employee_Id = fn_SLFilterId(EmployeeId))
+    AND fn_TA_EmpInFilter(e.Employee_Id, e.Level_Id, e.Gender, LevelId, EmployeeId, NULL)
   ORDER BY e.Employee_Id, days.dt;
 END //
 
 -- Leave applications overlapping the range; Days counts only the part inside it.
 -- Filters: @LeaveTypeId, @Status; @IntimationType 'P' or 'U'; live = 1 drops rejected and
 -- cancelled applications.
-CREATE PROCEDURE Proc_TA_LeaveRows(IN f DATE, IN t DATE, IN lvl INT, IN emp INT, IN typ INT, IN st VARCHAR(20), IN it CHAR(1), IN live INT)
+CREATE PROCEDURE Proc_TA_LeaveRows(IN f DATE, IN t DATE, IN lvl VARCHAR(200), IN emp VARCHAR(2000), IN typ INT, IN st VARCHAR(20), IN it CHAR(1), IN live INT)
 BEGIN
   SELECT e.Employee_Id AS `Employee Id`, CONCAT(e.Employee_FirstName, ' ', e.Employee_LastName) AS `Employee Name`,
          e.CardNo, l.Level_Name AS `Level Name`, lt.LeaveType_Name AS `Leave Type`,
@@ -101,7 +100,7 @@ BEGIN
   JOIN TA_Tbl_LeaveType lt ON lt.LeaveType_Id = a.LeaveType_Id
   LEFT JOIN TA_Tbl_Level l ON l.Level_Id = e.Level_Id
   WHERE a.Leave_FromDate <= t AND a.Leave_ToDate >= f
-    AND (lvl IS NULL OR e.Level_Id = lvl) AND (emp IS NULL OR e.Employee_Id = emp)
+    AND fn_TA_EmpInFilter(e.Employee_Id, e.Level_Id, e.Gender, lvl, emp, NULL)
     AND (typ IS NULL OR a.LeaveType_Id = typ) AND (st IS NULL OR a.Status = st)
     AND (it IS NULL OR a.IntimationType = it)
     AND (live = 0 OR a.Status NOT IN ('Rejected', 'Cancelled'))
@@ -109,10 +108,10 @@ BEGIN
 END //
 
 CREATE PROCEDURE Proc_TA_RptLeave(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20), IN LeaveTypeId VARCHAR(20), IN Status VARCHAR(20))
-  CALL Proc_TA_LeaveRows(fn_ToDate(fromDat), fn_ToDate(ToDat), fn_SLFilterId(LevelId), fn_SLFilterId(EmployeeId), fn_SLFilterId(LeaveTypeId), NULLIF(TRIM(Status), ''), NULL, 0) //
+  CALL Proc_TA_LeaveRows(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId, fn_SLFilterId(LeaveTypeId), NULLIF(TRIM(Status), ''), NULL, 0) //
 
 CREATE PROCEDURE Proc_TA_RptDailyLeaves_email(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN IntimationType CHAR(1), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
-  CALL Proc_TA_LeaveRows(fn_ToDate(fromDat), fn_ToDate(ToDat), fn_SLFilterId(LevelId), fn_SLFilterId(EmployeeId), NULL, NULL, IntimationType, 1) //
+  CALL Proc_TA_LeaveRows(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId, NULL, NULL, IntimationType, 1) //
 
 -- Per employee and leave type: applications in the range, their days inside it by status.
 CREATE PROCEDURE Proc_TA_Rpt_LeaveSummaryDetails(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20), IN LeaveTypeId VARCHAR(20))
@@ -128,15 +127,14 @@ BEGIN
   JOIN TA_Tbl_LeaveType lt ON lt.LeaveType_Id = a.LeaveType_Id
   LEFT JOIN TA_Tbl_Level l ON l.Level_Id = e.Level_Id
   WHERE a.Leave_FromDate <= t AND a.Leave_ToDate >= f
-    AND (fn_SLFilterId(LevelId) IS NULL OR e.Level_Id = fn_SLFilterId(LevelId))
-    AND (fn_SLFilterId(EmployeeId) IS NULL OR e.Employee_Id = fn_SLFilterId(EmployeeId))
+    AND fn_TA_EmpInFilter(e.Employee_Id, e.Level_Id, e.Gender, LevelId, EmployeeId, NULL)
     AND (fn_SLFilterId(LeaveTypeId) IS NULL OR a.LeaveType_Id = fn_SLFilterId(LeaveTypeId))
   GROUP BY e.Employee_Id, lt.LeaveType_Id
   ORDER BY e.Employee_Id, lt.LeaveType_Name;
 END //
 
 -- Permissions in the range. Filters: @Status; type 'P' or 'U'; live as for leave.
-CREATE PROCEDURE Proc_TA_PermissionRows(IN f DATE, IN t DATE, IN lvl INT, IN emp INT, IN st VARCHAR(20), IN it CHAR(1), IN live INT)
+CREATE PROCEDURE Proc_TA_PermissionRows(IN f DATE, IN t DATE, IN lvl VARCHAR(200), IN emp VARCHAR(2000), IN st VARCHAR(20), IN it CHAR(1), IN live INT)
 BEGIN
   SELECT e.Employee_Id AS `Employee Id`, CONCAT(e.Employee_FirstName, ' ', e.Employee_LastName) AS `Employee Name`,
          e.CardNo, l.Level_Name AS `Level Name`, p.Permission_Date AS `Date`, p.Permission_FromTime AS `From Time`,
@@ -146,17 +144,17 @@ BEGIN
   JOIN TA_Tbl_Employee e ON e.Employee_Id = p.Employee_Id
   LEFT JOIN TA_Tbl_Level l ON l.Level_Id = e.Level_Id
   WHERE p.Permission_Date BETWEEN f AND t
-    AND (lvl IS NULL OR e.Level_Id = lvl) AND (emp IS NULL OR e.Employee_Id = emp)
+    AND fn_TA_EmpInFilter(e.Employee_Id, e.Level_Id, e.Gender, lvl, emp, NULL)
     AND (st IS NULL OR p.Permission_Status = st) AND (it IS NULL OR p.IntimationType = it)
     AND (live = 0 OR p.Permission_Status NOT IN ('Rejected', 'Cancelled'))
   ORDER BY e.Employee_Id, p.Permission_Date, p.Permission_FromTime;
 END //
 
 CREATE PROCEDURE Proc_TA_RptPermission(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20), IN Status VARCHAR(20))
-  CALL Proc_TA_PermissionRows(fn_ToDate(fromDat), fn_ToDate(ToDat), fn_SLFilterId(LevelId), fn_SLFilterId(EmployeeId), NULLIF(TRIM(Status), ''), NULL, 0) //
+  CALL Proc_TA_PermissionRows(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId, NULLIF(TRIM(Status), ''), NULL, 0) //
 
 CREATE PROCEDURE Proc_TA_RptDailyPermission_email(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN `Type` CHAR(1), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
-  CALL Proc_TA_PermissionRows(fn_ToDate(fromDat), fn_ToDate(ToDat), fn_SLFilterId(LevelId), fn_SLFilterId(EmployeeId), NULL, `Type`, 1) //
+  CALL Proc_TA_PermissionRows(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId, NULL, `Type`, 1) //
 
 -- On-duty entries in the range. Filter: @Status.
 CREATE PROCEDURE Proc_TA_RptOnDutyEntry(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20), IN Status VARCHAR(20))
@@ -168,8 +166,7 @@ BEGIN
   JOIN TA_Tbl_Employee e ON e.Employee_Id = o.Employee_Id
   LEFT JOIN TA_Tbl_Level l ON l.Level_Id = e.Level_Id
   WHERE o.OnDuty_Date BETWEEN fn_ToDate(fromDat) AND fn_ToDate(ToDat)
-    AND (fn_SLFilterId(LevelId) IS NULL OR e.Level_Id = fn_SLFilterId(LevelId))
-    AND (fn_SLFilterId(EmployeeId) IS NULL OR e.Employee_Id = fn_SLFilterId(EmployeeId))
+    AND fn_TA_EmpInFilter(e.Employee_Id, e.Level_Id, e.Gender, LevelId, EmployeeId, NULL)
     AND (NULLIF(TRIM(Status), '') IS NULL OR o.Status = TRIM(Status))
   ORDER BY e.Employee_Id, o.OnDuty_Date, o.OnDuty_FromTime;
 END //

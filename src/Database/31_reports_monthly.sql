@@ -22,9 +22,6 @@ CREATE TABLE TA_Tbl_CompOffAvail (
 
 DELIMITER //
 
-CREATE FUNCTION fn_Mon_HHMM(m INT) RETURNS VARCHAR(10) DETERMINISTIC
-  RETURN CONCAT(LPAD(IFNULL(m, 0) DIV 60, 2, '0'), ':', LPAD(IFNULL(m, 0) MOD 60, 2, '0')) //
-
 -- The muster roll's window: the range, or its last 31 days when longer.
 CREATE FUNCTION fn_Mon_Start(f DATE, t DATE) RETURNS DATE DETERMINISTIC
   RETURN IF(DATEDIFF(t, f) + 1 > 31, t - INTERVAL 30 DAY, f) //
@@ -67,8 +64,7 @@ BEGIN
     LEFT JOIN TA_Tbl_TempShiftAllocation ta ON ta.Employee_Id = e.Employee_Id AND ta.Allocation_Date = d.Day
     LEFT JOIN TA_Tbl_ShiftAllocation sa ON sa.Employee_Id = e.Employee_Id AND sa.Allocation_Date = d.Day
     WHERE e.IsActive = 1 AND f IS NOT NULL AND t IS NOT NULL
-      AND (NULLIF(TRIM(LevelId), '') IS NULL OR e.Level_Id = CAST(LevelId AS SIGNED))
-      AND (NULLIF(TRIM(EmployeeId), '') IS NULL OR e.Employee_Id = CAST(EmployeeId AS SIGNED))
+      AND fn_TA_EmpInFilter(e.Employee_Id, e.Level_Id, e.Gender, LevelId, EmployeeId, NULL)
   ) x
   LEFT JOIN TA_Tbl_Shift s ON s.Shift_Id = x.Shift_Id;
 END //
@@ -81,7 +77,7 @@ BEGIN
          SUM(m.Status = 'H') AS Holiday, SUM(m.Status = 'WO') AS `Weekly Off`,
          (SELECT COUNT(*) FROM TA_Tbl_Permission pm WHERE pm.Employee_Id = m.Employee_Id
             AND pm.Permission_Status = 'Approved' AND pm.Permission_Date BETWEEN f AND t) AS Permissions,
-         fn_Mon_HHMM(SUM(m.WorkMin)) AS `Work Hours`, fn_Mon_HHMM(SUM(m.OTMin)) AS `OT Hours`
+         fn_TA_HoursText(SUM(m.WorkMin)) AS `Work Hours`, fn_TA_HoursText(SUM(m.OTMin)) AS `OT Hours`
   FROM tmp_MonDay m GROUP BY m.Employee_Id, m.EmpName, m.CardNo, m.Level_Name ORDER BY m.Employee_Id;
 END //
 
@@ -92,7 +88,7 @@ BEGIN
   SELECT Employee_Id AS `Employee Id`, EmpName AS `Employee Name`, CardNo, Level_Name AS `Level Name`,
          fn_FormatDate(Day) AS `Date`, DAYNAME(Day) AS `Day`, ShiftName AS `Shift`,
          IFNULL(DATE_FORMAT(FirstIn, '%H:%i'), '') AS `In Time`, IFNULL(DATE_FORMAT(LastOut, '%H:%i'), '') AS `Out Time`,
-         fn_Mon_HHMM(WorkMin) AS `Work Hours`, Status
+         fn_TA_HoursText(WorkMin) AS `Work Hours`, Status
   FROM tmp_MonDay ORDER BY Employee_Id, tmp_MonDay.Day;
 END //
 
@@ -109,8 +105,8 @@ BEGIN
   CALL sp_Mon_Days(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId);
   SELECT Employee_Id AS `Employee Id`, EmpName AS `Employee Name`, CardNo, fn_FormatDate(Day) AS `Date`, ShiftName AS `Shift`,
          IFNULL(DATE_FORMAT(FirstIn, '%H:%i'), '') AS `In Time`, IFNULL(DATE_FORMAT(LastOut, '%H:%i'), '') AS `Out Time`,
-         fn_Mon_HHMM(WorkMin) AS `Work Hours`, LateMin AS `Late Minutes`, EarlyMin AS `Early Minutes`,
-         fn_Mon_HHMM(OTMin) AS `OT Hours`, Status
+         fn_TA_HoursText(WorkMin) AS `Work Hours`, LateMin AS `Late Minutes`, EarlyMin AS `Early Minutes`,
+         fn_TA_HoursText(OTMin) AS `OT Hours`, Status
   FROM tmp_MonDay ORDER BY Employee_Id, Day;
   CALL sp_Mon_Totals(fn_ToDate(fromDat), fn_ToDate(ToDat));
 END //
@@ -148,7 +144,7 @@ BEGIN
   END WHILE;
   EXECUTE IMMEDIATE CONCAT('SELECT EmpName AS Name, '''' AS FatherName, Designation, CardNo AS Employee_Code_Id, ',
     'SUM(Status = ''P'') AS Present, SUM(Status = ''A'') AS Absent, SUM(Status = ''L'') AS `Leave`, ',
-    'SUM(Status IN (''H'', ''WO'')) AS Holiday, fn_Mon_HHMM(SUM(OTMin)) AS TotalOT', cols,
+    'SUM(Status IN (''H'', ''WO'')) AS Holiday, fn_TA_HoursText(SUM(OTMin)) AS TotalOT', cols,
     ' FROM tmp_MonDay GROUP BY Employee_Id, EmpName, Designation, CardNo ORDER BY Employee_Id');
   EXECUTE IMMEDIATE CONCAT('SELECT ', heads);
 END //
@@ -159,7 +155,7 @@ BEGIN
   CALL sp_Mon_Days(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId);
   SELECT Employee_Id AS `Employee Id`, EmpName AS `Employee Name`, CardNo, Level_Name AS `Level Name`, fn_FormatDate(Day) AS `Date`,
          ShiftName AS `Shift`, IFNULL(DATE_FORMAT(FirstIn, '%H:%i'), '') AS `In Time`, IFNULL(DATE_FORMAT(LastOut, '%H:%i'), '') AS `Out Time`,
-         fn_Mon_HHMM(WorkMin) AS `Work Hours`, Status
+         fn_TA_HoursText(WorkMin) AS `Work Hours`, Status
   FROM tmp_MonDay ORDER BY Employee_Id, Day;
   CALL sp_Mon_Totals(fn_ToDate(fromDat), fn_ToDate(ToDat));
 END //
@@ -183,7 +179,7 @@ BEGIN
   CALL sp_Mon_Days(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId);
   SELECT m.Employee_Id AS `Employee Id`, m.EmpName AS `Employee Name`, m.CardNo, m.Level_Name AS `Level Name`, fn_FormatDate(m.Day) AS `Date`,
          m.ShiftName AS `Shift`, DATE_FORMAT(m.FirstIn, '%H:%i') AS `In Time`, DATE_FORMAT(m.LastOut, '%H:%i') AS `Out Time`,
-         fn_Mon_HHMM(m.WorkMin) AS `Work Hours`, m.OTMin AS `OT Minutes`, fn_Mon_HHMM(m.OTMin) AS `OT Hours`,
+         fn_TA_HoursText(m.WorkMin) AS `Work Hours`, m.OTMin AS `OT Minutes`, fn_TA_HoursText(m.OTMin) AS `OT Hours`,
          IFNULL(o.SanctionType, '') AS `Sanction Type`, IFNULL(o.Status, 'Not Sanctioned') AS `Sanction Status`
   FROM tmp_MonDay m
   LEFT JOIN TA_Tbl_OverTime o ON o.Employee_Id = m.Employee_Id AND o.OT_Date = m.Day
@@ -197,7 +193,7 @@ CREATE PROCEDURE Proc_TA_RptEmployeeCompOffStatus(IN fromDat VARCHAR(50), IN ToD
 BEGIN
   CALL sp_Mon_Days(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId);
   SELECT m.Employee_Id AS `Employee Id`, m.EmpName AS `Employee Name`, m.CardNo, m.Level_Name AS `Level Name`, fn_FormatDate(m.Day) AS `Date`,
-         m.OTMin AS `OT Minutes`, fn_Mon_HHMM(m.OTMin) AS `OT Hours`, o.SanctionType AS `Sanction Type`, o.Status AS `Sanction Status`,
+         m.OTMin AS `OT Minutes`, fn_TA_HoursText(m.OTMin) AS `OT Hours`, o.SanctionType AS `Sanction Type`, o.Status AS `Sanction Status`,
          IFNULL(fn_FormatDate(c.Availed_Date), '') AS `Availed Date`,
          CASE WHEN o.SanctionType <> 'CompOff' THEN '' WHEN c.CompOff_Id IS NULL THEN 'Not Availed' ELSE c.Status END AS `CompOff Status`
   FROM tmp_MonDay m

@@ -60,8 +60,7 @@ BEGIN
                         AND r.Employee_Id = p.Employee_Id AND DATE(r.Last_Sent) = CURDATE())
     ORDER BY p.Permission_Date, p.Permission_FromTime, p.Permission_Id;
   ELSEIF `Type` = 'D' THEN
-    SET sid = IFNULL((SELECT Shift_Id FROM TA_Tbl_TempShiftAllocation t WHERE t.Employee_Id = EmployeeId AND t.Allocation_Date = y),
-                     (SELECT Shift_Id FROM TA_Tbl_ShiftAllocation a WHERE a.Employee_Id = EmployeeId AND a.Allocation_Date = y));
+    SET sid = fn_TA_ShiftOn(EmployeeId, y);
     SET body = (SELECT IF(EXISTS (SELECT 1 FROM TA_Tbl_Punch u WHERE u.Employee_Id = EmployeeId AND u.Punch_Type = 'IN'
                                     AND DATE(u.Punch_DateTime) = y), 0, 1)
                      + IF(EXISTS (SELECT 1 FROM TA_Tbl_Punch u WHERE u.Employee_Id = EmployeeId AND u.Punch_Type = 'OUT'
