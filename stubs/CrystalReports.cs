@@ -102,7 +102,7 @@ namespace CrystalDecisions.CrystalReports.Engine
             Name = name;
         }
 
-        public string Name { get; }
+        internal string Name { get; }
 
         internal DataTable Source { get; private set; }
 

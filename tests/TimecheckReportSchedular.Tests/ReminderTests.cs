@@ -64,7 +64,7 @@ namespace TimecheckReportSchedular.Tests
         [InlineData("LP", -3, "Leave Approval Reminder", "L,{0},{1},boss@localhost")]
         [InlineData("P", 1, "Permission Approval Reminder", "P,{0},{1},")]
         [InlineData("PP", -1, "Permission Approval Reminder", "P,{0},{1},")]
-        public void Each_kind_mails_the_employee_with_the_manager_in_cc_and_is_recorded(string kind, int day, string subject, string record)
+        public void EachKindMailsTheEmployeeWithTheManagerInCcAndIsRecorded(string kind, int day, string subject, string record)
         {
             int ann = Staff();
             bool leave = kind.StartsWith("L");
@@ -97,7 +97,7 @@ namespace TimecheckReportSchedular.Tests
         [InlineData(true, true, "", null)]
         [InlineData(false, false, "day off", null)]
         [InlineData(false, false, "holiday", null)]
-        public void Discrepancy_names_the_missing_punch_of_yesterdays_shift(bool punchIn, bool punchOut, string free, string missing)
+        public void DiscrepancyNamesTheMissingPunchOfYesterdaysShift(bool punchIn, bool punchOut, string free, string missing)
         {
             int ann = Staff();
             Shift(ann, free == "day off" ? -1 : 0);
@@ -128,7 +128,7 @@ namespace TimecheckReportSchedular.Tests
         [Theory]
         [InlineData(2)]
         [InlineData(3)]
-        public void Pending_leaves_go_in_one_mail_and_all_are_recorded(int count)
+        public void PendingLeavesGoInOneMailAndAllAreRecorded(int count)
         {
             int ann = Staff();
             int[] leaves = Enumerable.Range(1, count).Select(n => Leave(ann, 2 * n, 2 * n)).ToArray();
@@ -143,7 +143,7 @@ namespace TimecheckReportSchedular.Tests
 
         /// <summary>A service ticking again the same day sends nothing; the next day reminds again.</summary>
         [Fact]
-        public void A_reminder_is_sent_once_a_day()
+        public void AReminderIsSentOnceADay()
         {
             int ann = Staff();
             Leave(ann, 2, 2);
