@@ -52,7 +52,7 @@ public class SqlCommand : IDisposable
 {
     public string CommandText { get; set; }
 
-    public CommandType CommandType { get; set; } = CommandType.Text;
+    public CommandType CommandType { get; set; }
 
     public SqlConnection Connection { get; set; }
 
@@ -74,12 +74,6 @@ public class SqlCommand : IDisposable
     internal MySqlCommand Build()
     {
         var command = new MySqlCommand { Connection = Connection.Inner, CommandText = CommandText };
-        if (CommandType != CommandType.StoredProcedure)
-        {
-            foreach (SqlParameter parameter in Parameters)
-                command.Parameters.AddWithValue(parameter.ParameterName, parameter.Value ?? DBNull.Value);
-            return command;
-        }
         var names = new List<string>();
         using (var lookup = new MySqlCommand("SELECT PARAMETER_NAME FROM information_schema.PARAMETERS WHERE SPECIFIC_SCHEMA = DATABASE() AND SPECIFIC_NAME = @name AND ROUTINE_TYPE = 'PROCEDURE' ORDER BY ORDINAL_POSITION", Connection.Inner))
         {
