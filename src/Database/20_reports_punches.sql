@@ -73,7 +73,7 @@ BEGIN
   SELECT e.Employee_Id AS `Employee Id`, e.EmpName AS `Employee Name`, e.CardNo, e.Level_Name AS `Level Name`, e.Gender,
          p.PunchDate AS `Date`, s.Shift_ShortName AS Shift,
          (SELECT GROUP_CONCAT(CONCAT(TIME_FORMAT(q.Punch_DateTime, '%H:%i'), ' ', q.Punch_Type) ORDER BY q.Punch_DateTime SEPARATOR ', ')
-          FROM TA_Tbl_Punch q WHERE q.Employee_Id = p.Employee_Id AND DATE(q.Punch_DateTime) = p.PunchDate) AS Punches,
+          FROM vw_TA_PunchSeq q WHERE q.Employee_Id = p.Employee_Id AND q.PunchDate = p.PunchDate) AS Punches,
          GROUP_CONCAT(IF(p.InTime IS NULL, CONCAT('No IN before ', TIME_FORMAT(p.OutTime, '%H:%i')),
                          CONCAT('No OUT after ', TIME_FORMAT(p.InTime, '%H:%i')))
                       ORDER BY COALESCE(p.InTime, p.OutTime) SEPARATOR ', ') AS Discrepancy
@@ -87,28 +87,29 @@ BEGIN
 END //
 
 -- Fills tmp_ta_days: one row a day of the range for each active employee in the filter, with its
--- shift, holiday, approved leave, first IN, last OUT, minutes worked in matched pairs and the
--- minutes the day requires (the shift's minimum on a working day that is no holiday or leave).
+-- shift and when it starts and ends, holiday, approved leave, first IN, last OUT, minutes worked
+-- in matched pairs and the minutes the day requires (the shift's minimum on a working day that is
+-- no holiday or leave). A day's punches are those that belong to it (fn_TA_PunchDay).
 CREATE PROCEDURE Proc_TA_FillDays(IN f DATE, IN t DATE, IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000), IN Gender VARCHAR(10))
 BEGIN
+  CALL Proc_TA_FillPunchDays(f, t);
   DROP TEMPORARY TABLE IF EXISTS tmp_ta_days;
   CREATE TEMPORARY TABLE tmp_ta_days AS
-  SELECT e.Employee_Id, d.Day, fn_TA_ShiftOn(e.Employee_Id, d.Day) AS Shift_Id,
+  SELECT e.Employee_Id, d.Day, fn_TA_ShiftOn(e.Employee_Id, d.Day) AS Shift_Id, sd.StartAt, sd.EndAt,
          (SELECT Holiday_Name FROM TA_Tbl_Holiday h WHERE h.Holiday_Date = d.Day) AS Holiday,
          EXISTS (SELECT 1 FROM TA_Tbl_LeaveApplication a WHERE a.Employee_Id = e.Employee_Id AND a.Status = 'Approved'
                  AND d.Day BETWEEN a.Leave_FromDate AND a.Leave_ToDate) AS OnLeave,
-         (SELECT MIN(Punch_DateTime) FROM TA_Tbl_Punch p WHERE p.Employee_Id = e.Employee_Id
-            AND DATE(p.Punch_DateTime) = d.Day AND p.Punch_Type = 'IN') AS FirstIn,
-         (SELECT MAX(Punch_DateTime) FROM TA_Tbl_Punch p WHERE p.Employee_Id = e.Employee_Id
-            AND DATE(p.Punch_DateTime) = d.Day AND p.Punch_Type = 'OUT') AS LastOut,
-         (SELECT COUNT(*) FROM TA_Tbl_Punch p WHERE p.Employee_Id = e.Employee_Id AND DATE(p.Punch_DateTime) = d.Day) AS Punches,
+         pd.FirstIn, pd.LastOut, IFNULL(pd.Punches, 0) AS Punches,
          (SELECT IFNULL(SUM(TIMESTAMPDIFF(MINUTE, InTime, OutTime)), 0) FROM vw_TA_PunchPairs w
           WHERE w.Employee_Id = e.Employee_Id AND w.PunchDate = d.Day AND w.Matched = 1) AS WorkMin,
          0 AS NeedMin
   FROM vw_TA_Emp e
   JOIN (WITH RECURSIVE r AS (SELECT f AS Day UNION ALL SELECT Day + INTERVAL 1 DAY FROM r WHERE Day < t)
         SELECT Day FROM r) d
+  LEFT JOIN vw_TA_ShiftDay sd ON sd.Employee_Id = e.Employee_Id AND sd.WorkDate = d.Day
+  LEFT JOIN tmp_ta_punchday pd ON pd.Employee_Id = e.Employee_Id AND pd.PunchDate = d.Day
   WHERE e.IsActive = 1 AND f <= t AND fn_TA_EmpInFilter(e.Employee_Id, e.Level_Id, e.Gender, LevelId, EmployeeId, Gender);
+  DROP TEMPORARY TABLE tmp_ta_punchday;
   UPDATE tmp_ta_days d JOIN TA_Tbl_Shift s ON s.Shift_Id = d.Shift_Id
   SET d.NeedMin = s.MinWorkMinutes WHERE d.Holiday IS NULL AND d.OnLeave = 0;
 END //
@@ -175,9 +176,8 @@ BEGIN
     'd.Day AS `Date`, DAYNAME(d.Day) AS `Day`, s.Shift_ShortName AS Shift, s.Shift_StartTime AS `Shift Start`, ',
     's.Shift_EndTime AS `Shift End`, TIME(d.FirstIn) AS `First In`, TIME(d.LastOut) AS `Last Out`, ',
     'fn_TA_Hours(d.WorkMin) AS `Work Hours`, ',
-    'IF(TIME(d.FirstIn) > s.Shift_StartTime + INTERVAL s.GraceIn MINUTE, TIMESTAMPDIFF(MINUTE, TIMESTAMP(d.Day, s.Shift_StartTime), d.FirstIn), 0) AS `Late (min)`, ',
-    'IF(d.LastOut < TIMESTAMP(d.Day, s.Shift_EndTime) + INTERVAL (s.Shift_EndTime < s.Shift_StartTime) DAY - INTERVAL s.GraceOut MINUTE, ',
-    'TIMESTAMPDIFF(MINUTE, d.LastOut, TIMESTAMP(d.Day, s.Shift_EndTime) + INTERVAL (s.Shift_EndTime < s.Shift_StartTime) DAY), 0) AS `Early (min)`, ',
+    'IF(d.FirstIn > d.StartAt + INTERVAL s.GraceIn MINUTE, TIMESTAMPDIFF(MINUTE, d.StartAt, d.FirstIn), 0) AS `Late (min)`, ',
+    'IF(d.LastOut < d.EndAt - INTERVAL s.GraceOut MINUTE, TIMESTAMPDIFF(MINUTE, d.LastOut, d.EndAt), 0) AS `Early (min)`, ',
     'CASE WHEN d.Punches > 0 THEN ''Present'' WHEN d.Holiday IS NOT NULL THEN ''Holiday'' WHEN d.Shift_Id = -1 THEN ''Off'' ',
     'WHEN d.OnLeave THEN ''Leave'' WHEN d.Shift_Id IS NULL THEN ''No Shift'' ELSE ''Absent'' END AS Status', cols,
     ' FROM tmp_ta_days d JOIN vw_TA_Emp e ON e.Employee_Id = d.Employee_Id',
@@ -198,8 +198,8 @@ BEGIN
   CALL Proc_TA_FillDays(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId, Gender);
   SELECT e.Employee_Id AS `Employee Id`, e.EmpName AS `Employee Name`, e.CardNo, e.Level_Name AS `Level Name`, e.Gender,
          d.Day AS `Date`, s.Shift_ShortName AS Shift, s.Shift_StartTime AS `Shift Start`, TIME(d.FirstIn) AS `First In`,
-         TIMESTAMPDIFF(MINUTE, TIMESTAMP(d.Day, s.Shift_StartTime), d.FirstIn) AS `Difference (min)`,
-         fn_TA_Hours(TIMESTAMPDIFF(MINUTE, TIMESTAMP(d.Day, s.Shift_StartTime), d.FirstIn)) AS `Difference`
+         TIMESTAMPDIFF(MINUTE, d.StartAt, d.FirstIn) AS `Difference (min)`,
+         fn_TA_Hours(TIMESTAMPDIFF(MINUTE, d.StartAt, d.FirstIn)) AS `Difference`
   FROM tmp_ta_days d
   JOIN vw_TA_Emp e ON e.Employee_Id = d.Employee_Id
   JOIN TA_Tbl_Shift s ON s.Shift_Id = d.Shift_Id

@@ -1,32 +1,26 @@
 -- Late and early arrivals and departures, the exception report that lists all four, absence,
 -- punctuality and short hours. Each works on working days: days allocated a shift (a temporary
 -- allocation overriding the regular one) that are neither a day off (Shift_Id -1) nor a holiday.
--- A day's punches are those from six hours before its shift starts to six hours after it ends
--- (a shift ending at or before its start ends the next day): its first IN and its last OUT.
+-- A day's punches are those inside its shift's window (vw_TA_ShiftDay) that belong to it
+-- (fn_TA_PunchDay): its first IN and its last OUT.
 -- Every procedure takes the range and the optional filters @LevelId and @EmployeeId (as the
 -- punch reports do, through fn_TA_EmpInFilter).
 
 CREATE VIEW vw_TA_WorkDay AS
 SELECT d.*,
-  (SELECT MIN(p.Punch_DateTime) FROM TA_Tbl_Punch p WHERE p.Employee_Id = d.Employee_Id AND p.Punch_Type = 'IN'
-     AND p.Punch_DateTime >= d.StartAt - INTERVAL 6 HOUR AND p.Punch_DateTime < d.EndAt + INTERVAL 6 HOUR) AS FirstIn,
-  (SELECT MAX(p.Punch_DateTime) FROM TA_Tbl_Punch p WHERE p.Employee_Id = d.Employee_Id AND p.Punch_Type = 'OUT'
-     AND p.Punch_DateTime >= d.StartAt - INTERVAL 6 HOUR AND p.Punch_DateTime < d.EndAt + INTERVAL 6 HOUR) AS LastOut
+  (SELECT MIN(p.Punch_DateTime) FROM vw_TA_Punch p WHERE p.Employee_Id = d.Employee_Id AND p.Punch_Type = 'IN'
+     AND p.Punch_DateTime >= d.WindowFrom AND p.Punch_DateTime < d.WindowTo AND p.PunchDate = d.WorkDate) AS FirstIn,
+  (SELECT MAX(p.Punch_DateTime) FROM vw_TA_Punch p WHERE p.Employee_Id = d.Employee_Id AND p.Punch_Type = 'OUT'
+     AND p.Punch_DateTime >= d.WindowFrom AND p.Punch_DateTime < d.WindowTo AND p.PunchDate = d.WorkDate) AS LastOut
 FROM (
   SELECT e.Employee_Id, CONCAT(e.Employee_FirstName, ' ', e.Employee_LastName) AS EmployeeName, e.CardNo,
-         e.Level_Id, l.Level_Name, e.Gender, e.IsActive, a.Allocation_Date AS WorkDate,
-         s.Shift_Name, s.Shift_StartTime, s.Shift_EndTime, s.GraceIn, s.GraceOut, s.MinWorkMinutes,
-         TIMESTAMP(a.Allocation_Date, s.Shift_StartTime) AS StartAt,
-         TIMESTAMP(a.Allocation_Date, s.Shift_EndTime) + INTERVAL (s.Shift_EndTime <= s.Shift_StartTime) DAY AS EndAt
-  FROM (SELECT Employee_Id, Allocation_Date, Shift_Id FROM TA_Tbl_TempShiftAllocation
-        UNION ALL
-        SELECT r.Employee_Id, r.Allocation_Date, r.Shift_Id FROM TA_Tbl_ShiftAllocation r
-        WHERE NOT EXISTS (SELECT 1 FROM TA_Tbl_TempShiftAllocation t
-                          WHERE t.Employee_Id = r.Employee_Id AND t.Allocation_Date = r.Allocation_Date)) a
-  JOIN TA_Tbl_Shift s ON s.Shift_Id = a.Shift_Id
+         e.Level_Id, l.Level_Name, e.Gender, e.IsActive, a.WorkDate,
+         a.Shift_Name, a.Shift_StartTime, a.Shift_EndTime, a.GraceIn, a.GraceOut, a.MinWorkMinutes,
+         a.StartAt, a.EndAt, a.WindowFrom, a.WindowTo
+  FROM vw_TA_ShiftDay a
   JOIN TA_Tbl_Employee e ON e.Employee_Id = a.Employee_Id
   LEFT JOIN TA_Tbl_Level l ON l.Level_Id = e.Level_Id
-  WHERE NOT EXISTS (SELECT 1 FROM TA_Tbl_Holiday h WHERE h.Holiday_Date = a.Allocation_Date)) d;
+  WHERE NOT EXISTS (SELECT 1 FROM TA_Tbl_Holiday h WHERE h.Holiday_Date = a.WorkDate)) d;
 
 -- One row per kind of exception a working day has in the range: arriving after the grace
 -- (Late Entry) or before the start (Early Entry), leaving before the end less the grace (Early
@@ -47,7 +41,7 @@ SELECT w.*, 4, 'Late Exit', TIMESTAMPDIFF(MINUTE, w.EndAt, w.LastOut)
 DELIMITER //
 
 -- Report_Late_Entry (also the inline table of the Late Entry mail).
-CREATE PROCEDURE Proc_TA_RptLateIn(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptLateIn(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   SELECT Employee_Id AS `Employee Id`, EmployeeName AS `Employee Name`, CardNo, Level_Name AS `Level Name`, Gender,
          WorkDate AS `Date`, Shift_Name AS `Shift`, Shift_StartTime, TIME(FirstIn) AS InTime, fn_TA_HoursText(Minutes) AS LateBy
@@ -57,7 +51,7 @@ BEGIN
   ORDER BY WorkDate, Employee_Id;
 END //
 
-CREATE PROCEDURE Proc_TA_RptEarlyEntry(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptEarlyEntry(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   SELECT Employee_Id AS `Employee Id`, EmployeeName AS `Employee Name`, CardNo, Level_Name AS `Level Name`, Gender,
          WorkDate AS `Date`, Shift_Name AS `Shift`, Shift_StartTime, TIME(FirstIn) AS InTime, fn_TA_HoursText(Minutes) AS EarlyBy
@@ -67,7 +61,7 @@ BEGIN
   ORDER BY WorkDate, Employee_Id;
 END //
 
-CREATE PROCEDURE proc_TA_EarlyExit(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE proc_TA_EarlyExit(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   SELECT Employee_Id AS `Employee Id`, EmployeeName AS `Employee Name`, CardNo, Level_Name AS `Level Name`, Gender,
          WorkDate AS `Date`, Shift_Name AS `Shift`, Shift_EndTime, TIME(LastOut) AS OutTime, fn_TA_HoursText(Minutes) AS EarlyBy
@@ -77,7 +71,7 @@ BEGIN
   ORDER BY WorkDate, Employee_Id;
 END //
 
-CREATE PROCEDURE proc_TA_RptLateExit(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE proc_TA_RptLateExit(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   SELECT Employee_Id AS `Employee Id`, EmployeeName AS `Employee Name`, CardNo, Level_Name AS `Level Name`, Gender,
          WorkDate AS `Date`, Shift_Name AS `Shift`, Shift_EndTime, TIME(LastOut) AS OutTime, fn_TA_HoursText(Minutes) AS LateBy
@@ -88,7 +82,7 @@ BEGIN
 END //
 
 -- Report_Exception (a Report_Late_Entry schedule of ReportType All): the four kinds together.
-CREATE PROCEDURE Proc_TA_RptException(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptException(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   SELECT Employee_Id AS `Employee Id`, EmployeeName AS `Employee Name`, CardNo, Level_Name AS `Level Name`, Gender,
          WorkDate AS `Date`, Shift_Name AS `Shift`, Shift_StartTime, Shift_EndTime, TIME(FirstIn) AS InTime,
@@ -100,7 +94,7 @@ BEGIN
 END //
 
 -- Working days of active employees without any punch, nor approved leave covering the day.
-CREATE PROCEDURE Proc_Ta_rptAbsent(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE Proc_Ta_rptAbsent(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   SELECT w.Employee_Id AS `Employee Id`, w.EmployeeName AS `Employee Name`, w.CardNo, w.Level_Name AS `Level Name`,
          w.Gender, w.WorkDate AS `Date`, w.Shift_Name AS `Shift`, w.Shift_StartTime, w.Shift_EndTime
@@ -115,7 +109,7 @@ END //
 
 -- Per employee with working days in the range: days present (an IN punch), late among them
 -- (after the grace), on time, and Punctuality, the on-time share of the days present in percent.
-CREATE PROCEDURE proc_ta_rptPunctuality(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE proc_ta_rptPunctuality(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   SELECT `Employee Id`, `Employee Name`, CardNo, `Level Name`, Gender, WorkingDays, PresentDays,
          PresentDays - LateDays AS OnTimeDays, LateDays,
@@ -132,8 +126,8 @@ END //
 
 -- Working days with an IN and a later OUT, worked (OUT less IN) less than the shift's minimum.
 -- ReportType 0 (or none): a row per such day; any other: a row per employee with the totals.
-CREATE PROCEDURE Proc_TA_RptLessHoursWorked(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20),
-  IN EmployeeId VARCHAR(20), IN ReportType VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptLessHoursWorked(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200),
+  IN EmployeeId VARCHAR(2000), IN ReportType VARCHAR(20))
 BEGIN
   DROP TEMPORARY TABLE IF EXISTS tmp_TA_LessHours;
   CREATE TEMPORARY TABLE tmp_TA_LessHours AS

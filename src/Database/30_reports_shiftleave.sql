@@ -49,10 +49,10 @@ BEGIN
   DEALLOCATE PREPARE grid;
 END //
 
-CREATE PROCEDURE Proc_TA_RptShiftAllocation(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20), IN Religion VARCHAR(50))
+CREATE PROCEDURE Proc_TA_RptShiftAllocation(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000), IN Religion VARCHAR(50))
   CALL Proc_TA_ShiftAllocationGrid('TA_Tbl_ShiftAllocation', fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId, NULLIF(TRIM(Religion), '')) //
 
-CREATE PROCEDURE Proc_TA_RptTempShiftAllocation(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20), IN Religion VARCHAR(50))
+CREATE PROCEDURE Proc_TA_RptTempShiftAllocation(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000), IN Religion VARCHAR(50))
   CALL Proc_TA_ShiftAllocationGrid('TA_Tbl_TempShiftAllocation', fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId, NULLIF(TRIM(Religion), '')) //
 
 -- Row 0 the from date, row 1 the to date, each as year, month, day.
@@ -69,7 +69,7 @@ END //
 
 -- Every day of the range on which an active employee (from joining on) has neither a regular
 -- nor a temporary shift.
-CREATE PROCEDURE Proc_TA_RptShiftNotAllocated(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptShiftNotAllocated(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   WITH RECURSIVE days AS (
     SELECT fn_ToDate(fromDat) AS dt UNION ALL SELECT dt + INTERVAL 1 DAY FROM days WHERE dt < fn_ToDate(ToDat))
@@ -107,14 +107,14 @@ BEGIN
   ORDER BY e.Employee_Id, a.Leave_FromDate;
 END //
 
-CREATE PROCEDURE Proc_TA_RptLeave(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20), IN LeaveTypeId VARCHAR(20), IN Status VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptLeave(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000), IN LeaveTypeId VARCHAR(20), IN Status VARCHAR(20))
   CALL Proc_TA_LeaveRows(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId, fn_SLFilterId(LeaveTypeId), NULLIF(TRIM(Status), ''), NULL, 0) //
 
-CREATE PROCEDURE Proc_TA_RptDailyLeaves_email(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN IntimationType CHAR(1), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptDailyLeaves_email(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN IntimationType CHAR(1), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
   CALL Proc_TA_LeaveRows(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId, NULL, NULL, IntimationType, 1) //
 
 -- Per employee and leave type: applications in the range, their days inside it by status.
-CREATE PROCEDURE Proc_TA_Rpt_LeaveSummaryDetails(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20), IN LeaveTypeId VARCHAR(20))
+CREATE PROCEDURE Proc_TA_Rpt_LeaveSummaryDetails(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000), IN LeaveTypeId VARCHAR(20))
 BEGIN
   DECLARE f DATE DEFAULT fn_ToDate(fromDat);
   DECLARE t DATE DEFAULT fn_ToDate(ToDat);
@@ -150,14 +150,14 @@ BEGIN
   ORDER BY e.Employee_Id, p.Permission_Date, p.Permission_FromTime;
 END //
 
-CREATE PROCEDURE Proc_TA_RptPermission(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20), IN Status VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptPermission(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000), IN Status VARCHAR(20))
   CALL Proc_TA_PermissionRows(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId, NULLIF(TRIM(Status), ''), NULL, 0) //
 
-CREATE PROCEDURE Proc_TA_RptDailyPermission_email(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN `Type` CHAR(1), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptDailyPermission_email(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN `Type` CHAR(1), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
   CALL Proc_TA_PermissionRows(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId, NULL, `Type`, 1) //
 
 -- On-duty entries in the range. Filter: @Status.
-CREATE PROCEDURE Proc_TA_RptOnDutyEntry(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20), IN Status VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptOnDutyEntry(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000), IN Status VARCHAR(20))
 BEGIN
   SELECT e.Employee_Id AS `Employee Id`, CONCAT(e.Employee_FirstName, ' ', e.Employee_LastName) AS `Employee Name`,
          e.CardNo, l.Level_Name AS `Level Name`, o.OnDuty_Date AS `Date`, o.OnDuty_FromTime AS `From Time`,

@@ -27,11 +27,13 @@ CREATE FUNCTION fn_Mon_Start(f DATE, t DATE) RETURNS DATE DETERMINISTIC
   RETURN IF(DATEDIFF(t, f) + 1 > 31, t - INTERVAL 30 DAY, f) //
 
 -- tmp_MonDay: one row per active employee (from joining) and day from f to t. The shift is the
--- temporary allocation, else the regular one (-1 a day off). Punches of the day: first IN, last
--- OUT. Overtime: all work on a holiday or day off, else the work beyond the shift's length; none
--- without an allocation. Status: P (punched), H (holiday), WO (day off), L (approved leave), A.
-CREATE PROCEDURE sp_Mon_Days(IN f DATE, IN t DATE, IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+-- temporary allocation, else the regular one (-1 a day off). Punches that belong to the day
+-- (fn_TA_PunchDay): first IN, last OUT. Overtime: all work on a holiday or day off, else the work
+-- beyond the shift's length; none without an allocation. Status: P (punched), H (holiday), WO
+-- (day off), L (approved leave), A.
+CREATE PROCEDURE sp_Mon_Days(IN f DATE, IN t DATE, IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
+  CALL Proc_TA_FillPunchDays(f, t);
   DROP TEMPORARY TABLE IF EXISTS tmp_MonDay;
   CREATE TEMPORARY TABLE tmp_MonDay AS
   SELECT x.*, IF(x.Shift_Id = -1, 'Off', IFNULL(s.Shift_ShortName, '')) AS ShiftName,
@@ -39,11 +41,11 @@ BEGIN
          CASE WHEN x.Shift_Id = -1 OR x.IsHoliday THEN IF(x.LastOut > x.FirstIn, TIMESTAMPDIFF(MINUTE, x.FirstIn, x.LastOut), 0)
               WHEN s.Shift_Id IS NULL THEN 0
               ELSE GREATEST(IF(x.LastOut > x.FirstIn, TIMESTAMPDIFF(MINUTE, x.FirstIn, x.LastOut), 0)
-                   - MOD(TIME_TO_SEC(s.Shift_EndTime) - TIME_TO_SEC(s.Shift_StartTime) + 86400, 86400) DIV 60, 0) END AS OTMin,
-         IF(x.IsHoliday = 0 AND TIMESTAMPDIFF(MINUTE, TIMESTAMP(x.Day, s.Shift_StartTime), x.FirstIn) > s.GraceIn,
-            TIMESTAMPDIFF(MINUTE, TIMESTAMP(x.Day, s.Shift_StartTime), x.FirstIn), 0) AS LateMin,
-         IF(x.IsHoliday = 0 AND TIMESTAMPDIFF(MINUTE, x.LastOut, TIMESTAMP(x.Day, s.Shift_EndTime)) > s.GraceOut,
-            TIMESTAMPDIFF(MINUTE, x.LastOut, TIMESTAMP(x.Day, s.Shift_EndTime)), 0) AS EarlyMin,
+                   - TIMESTAMPDIFF(MINUTE, w.StartAt, w.EndAt), 0) END AS OTMin,
+         IF(x.IsHoliday = 0 AND TIMESTAMPDIFF(MINUTE, w.StartAt, x.FirstIn) > s.GraceIn,
+            TIMESTAMPDIFF(MINUTE, w.StartAt, x.FirstIn), 0) AS LateMin,
+         IF(x.IsHoliday = 0 AND TIMESTAMPDIFF(MINUTE, x.LastOut, w.EndAt) > s.GraceOut,
+            TIMESTAMPDIFF(MINUTE, x.LastOut, w.EndAt), 0) AS EarlyMin,
          CASE WHEN x.FirstIn IS NOT NULL OR x.LastOut IS NOT NULL THEN 'P' WHEN x.IsHoliday THEN 'H'
               WHEN x.Shift_Id = -1 THEN 'WO' WHEN x.OnLeave THEN 'L' ELSE 'A' END AS Status
   FROM (
@@ -51,10 +53,7 @@ BEGIN
     SELECT e.Employee_Id, CONCAT(e.Employee_FirstName, ' ', e.Employee_LastName) AS EmpName, e.CardNo,
            IFNULL(e.EmployeeCategory, '') AS Designation, e.Level_Id, l.Level_Name, d.Day,
            COALESCE(ta.Shift_Id, sa.Shift_Id) AS Shift_Id,
-           (SELECT MIN(p.Punch_DateTime) FROM TA_Tbl_Punch p WHERE p.Employee_Id = e.Employee_Id AND p.Punch_Type = 'IN'
-              AND p.Punch_DateTime >= d.Day AND p.Punch_DateTime < d.Day + INTERVAL 1 DAY) AS FirstIn,
-           (SELECT MAX(p.Punch_DateTime) FROM TA_Tbl_Punch p WHERE p.Employee_Id = e.Employee_Id AND p.Punch_Type = 'OUT'
-              AND p.Punch_DateTime >= d.Day AND p.Punch_DateTime < d.Day + INTERVAL 1 DAY) AS LastOut,
+           pd.FirstIn, pd.LastOut,
            EXISTS (SELECT 1 FROM TA_Tbl_Holiday h WHERE h.Holiday_Date = d.Day) AS IsHoliday,
            EXISTS (SELECT 1 FROM TA_Tbl_LeaveApplication a WHERE a.Employee_Id = e.Employee_Id AND a.Status = 'Approved'
                      AND d.Day BETWEEN a.Leave_FromDate AND a.Leave_ToDate) AS OnLeave
@@ -63,10 +62,13 @@ BEGIN
     LEFT JOIN TA_Tbl_Level l ON l.Level_Id = e.Level_Id
     LEFT JOIN TA_Tbl_TempShiftAllocation ta ON ta.Employee_Id = e.Employee_Id AND ta.Allocation_Date = d.Day
     LEFT JOIN TA_Tbl_ShiftAllocation sa ON sa.Employee_Id = e.Employee_Id AND sa.Allocation_Date = d.Day
+    LEFT JOIN tmp_ta_punchday pd ON pd.Employee_Id = e.Employee_Id AND pd.PunchDate = d.Day
     WHERE e.IsActive = 1 AND f IS NOT NULL AND t IS NOT NULL
       AND fn_TA_EmpInFilter(e.Employee_Id, e.Level_Id, e.Gender, LevelId, EmployeeId, NULL)
   ) x
-  LEFT JOIN TA_Tbl_Shift s ON s.Shift_Id = x.Shift_Id;
+  LEFT JOIN TA_Tbl_Shift s ON s.Shift_Id = x.Shift_Id
+  LEFT JOIN vw_TA_ShiftDay w ON w.Employee_Id = x.Employee_Id AND w.WorkDate = x.Day;
+  DROP TEMPORARY TABLE tmp_ta_punchday;
 END //
 
 -- Per employee: the day counts, approved permissions, work and overtime of tmp_MonDay.
@@ -82,7 +84,7 @@ BEGIN
 END //
 
 -- Report_GeneralMonthly_Attendance: every employee's days.
-CREATE PROCEDURE Proc_TA_RptGeneralMonthlyAttendance(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptGeneralMonthlyAttendance(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   CALL sp_Mon_Days(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId);
   SELECT Employee_Id AS `Employee Id`, EmpName AS `Employee Name`, CardNo, Level_Name AS `Level Name`,
@@ -93,14 +95,14 @@ BEGIN
 END //
 
 -- Report_Monthly_Attendance, ReportType 0: the totals per employee.
-CREATE PROCEDURE Proc_TA_RptMonthlyAttendance(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptMonthlyAttendance(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   CALL sp_Mon_Days(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId);
   CALL sp_Mon_Totals(fn_ToDate(fromDat), fn_ToDate(ToDat));
 END //
 
 -- The detail: the days with late and early minutes (Table), then the totals (Table1).
-CREATE PROCEDURE Proc_TA_RptMonthlyAttendance_Detail(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptMonthlyAttendance_Detail(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   CALL sp_Mon_Days(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId);
   SELECT Employee_Id AS `Employee Id`, EmpName AS `Employee Name`, CardNo, fn_FormatDate(Day) AS `Date`, ShiftName AS `Shift`,
@@ -130,7 +132,7 @@ END //
 
 -- MustoRollReport, ReportType 0 (Form 25): per employee the counts and Day1..Day31, the status of
 -- each day of the window (Table); one row naming each Day column's date (Table1).
-CREATE PROCEDURE Proc_TA_RptEmployeeInOutSummary(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptEmployeeInOutSummary(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   DECLARE t DATE DEFAULT fn_ToDate(ToDat);
   DECLARE s DATE DEFAULT fn_Mon_Start(fn_ToDate(fromDat), t);
@@ -138,19 +140,22 @@ BEGIN
   DECLARE cols, heads TEXT DEFAULT '';
   CALL sp_Mon_Days(s, t, LevelId, EmployeeId);
   WHILE k <= 31 DO
-    SET cols = CONCAT(cols, ', MAX(IF(Day = ', QUOTE(s + INTERVAL k - 1 DAY), ', Status, '''')) AS Day', k);
-    SET heads = CONCAT(heads, IF(k > 1, ', ', ''), QUOTE(IF(s + INTERVAL k - 1 DAY <= t, DATE_FORMAT(s + INTERVAL k - 1 DAY, '%d %a'), '')), ' AS Day', k);
+    SET cols = CONCAT(cols, ', MAX(IF(DayNo = ', k, ', Status, '''')) AS Day', k);
+    SET heads = CONCAT(heads, IF(k > 1, ', ', ''), 'MAX(IF(DayNo = ', k, ', Head, '''')) AS Day', k);
     SET k = k + 1;
   END WHILE;
   EXECUTE IMMEDIATE CONCAT('SELECT EmpName AS Name, '''' AS FatherName, Designation, CardNo AS Employee_Code_Id, ',
     'SUM(Status = ''P'') AS Present, SUM(Status = ''A'') AS Absent, SUM(Status = ''L'') AS `Leave`, ',
     'SUM(Status IN (''H'', ''WO'')) AS Holiday, fn_TA_HoursText(SUM(OTMin)) AS TotalOT', cols,
-    ' FROM tmp_MonDay GROUP BY Employee_Id, EmpName, Designation, CardNo ORDER BY Employee_Id');
-  EXECUTE IMMEDIATE CONCAT('SELECT ', heads);
+    ' FROM (SELECT m.*, DATEDIFF(m.Day, ?) + 1 AS DayNo FROM tmp_MonDay m) x',
+    ' GROUP BY Employee_Id, EmpName, Designation, CardNo ORDER BY Employee_Id') USING s;
+  EXECUTE IMMEDIATE CONCAT('WITH RECURSIVE n(DayNo) AS (SELECT 1 UNION ALL SELECT DayNo + 1 FROM n WHERE DayNo < 31) ',
+    'SELECT ', heads, ' FROM (SELECT DayNo, IF(? + INTERVAL DayNo - 1 DAY <= ?, DATE_FORMAT(? + INTERVAL DayNo - 1 DAY, ''%d %a''), '''') AS Head FROM n) h')
+    USING s, t, s;
 END //
 
 -- MustoRollReport, any other ReportType: each day's in and out (Table), the totals (Table1).
-CREATE PROCEDURE Proc_TA_RptEmployeeInOutDetails(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptEmployeeInOutDetails(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   CALL sp_Mon_Days(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId);
   SELECT Employee_Id AS `Employee Id`, EmpName AS `Employee Name`, CardNo, Level_Name AS `Level Name`, fn_FormatDate(Day) AS `Date`,
@@ -161,7 +166,7 @@ BEGIN
 END //
 
 -- Report_SummaryReport: head count per day and level (Table), per day over all levels (Table1).
-CREATE PROCEDURE Proc_TA_RptHeadCountSummary(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptHeadCountSummary(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   CALL sp_Mon_Days(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId);
   SELECT fn_FormatDate(Day) AS `Date`, IFNULL(Level_Name, '') AS `Level Name`, COUNT(*) AS `Head Count`,
@@ -174,7 +179,7 @@ END //
 
 -- Report_Overtime (ReportType OverTime, CompOff and any but OTCompOff): the days with overtime
 -- and their sanction; @SanctionType 'OverTime' or 'CompOff' keeps those sanctioned so.
-CREATE PROCEDURE proc_OtCalculation(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20), IN SanctionType VARCHAR(20))
+CREATE PROCEDURE proc_OtCalculation(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000), IN SanctionType VARCHAR(20))
 BEGIN
   CALL sp_Mon_Days(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId);
   SELECT m.Employee_Id AS `Employee Id`, m.EmpName AS `Employee Name`, m.CardNo, m.Level_Name AS `Level Name`, fn_FormatDate(m.Day) AS `Date`,
@@ -189,7 +194,7 @@ END //
 
 -- Report_Overtime, ReportType OTCompOff: the sanctioned overtime days with their minutes and,
 -- for comp-offs, when each was taken.
-CREATE PROCEDURE Proc_TA_RptEmployeeCompOffStatus(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(20), IN EmployeeId VARCHAR(20))
+CREATE PROCEDURE Proc_TA_RptEmployeeCompOffStatus(IN fromDat VARCHAR(50), IN ToDat VARCHAR(50), IN LevelId VARCHAR(200), IN EmployeeId VARCHAR(2000))
 BEGIN
   CALL sp_Mon_Days(fn_ToDate(fromDat), fn_ToDate(ToDat), LevelId, EmployeeId);
   SELECT m.Employee_Id AS `Employee Id`, m.EmpName AS `Employee Name`, m.CardNo, m.Level_Name AS `Level Name`, fn_FormatDate(m.Day) AS `Date`,

@@ -3,9 +3,10 @@
 --   LP pending leaves already begun or past: availed without approval, to be treated as LOP.
 --   P  pending permissions not yet availed (later today or after).
 --   PP pending permissions already availed without approval.
---   D  yesterday's allocated shift (not a day off, holiday or approved leave) short of its
---      IN punch (body 1), OUT punch (2) or both (3); an overnight shift's OUT may fall today, and
---      such a shift is judged only once it has ended.
+--   D  yesterday's allocated shift (not a day off, holiday or approved leave) short of an IN
+--      punch (body 1), an OUT punch (2) or both (3) among the punches that belong to the day
+--      (fn_TA_PunchDay); an overnight shift's OUT may fall today, and such a shift is judged only
+--      once it has ended.
 -- The C# records LP as L and PP as P; a leave, permission or discrepancy recorded today is not
 -- returned again until tomorrow.
 CREATE TABLE TA_Tbl_Remainder (
@@ -29,7 +30,7 @@ END //
 CREATE PROCEDURE Proc_Ta_GetFutureLeaveRecordsEmployees_ForEmailTriggering(IN EmployeeId INT, IN `Type` VARCHAR(2))
 BEGIN
   DECLARE y DATE DEFAULT CURDATE() - INTERVAL 1 DAY;
-  DECLARE sid, body INT;
+  DECLARE body INT;
   DECLARE tf VARCHAR(10) DEFAULT IF((SELECT TimeFormat FROM TA_Tbl_DateTimeFormat LIMIT 1) LIKE '%tt%', '%h:%i %p', '%H:%i');
   IF `Type` IN ('L', 'LP') THEN
     SELECT e.EmailId, IFNULL(m.EmailId, '') AS reportingToEmail,
@@ -60,13 +61,12 @@ BEGIN
                         AND r.Employee_Id = p.Employee_Id AND DATE(r.Last_Sent) = CURDATE())
     ORDER BY p.Permission_Date, p.Permission_FromTime, p.Permission_Id;
   ELSEIF `Type` = 'D' THEN
-    SET sid = fn_TA_ShiftOn(EmployeeId, y);
-    SET body = (SELECT IF(EXISTS (SELECT 1 FROM TA_Tbl_Punch u WHERE u.Employee_Id = EmployeeId AND u.Punch_Type = 'IN'
-                                    AND DATE(u.Punch_DateTime) = y), 0, 1)
-                     + IF(EXISTS (SELECT 1 FROM TA_Tbl_Punch u WHERE u.Employee_Id = EmployeeId AND u.Punch_Type = 'OUT'
-                                    AND DATE(u.Punch_DateTime) IN (y, IF(h.Shift_EndTime < h.Shift_StartTime, CURDATE(), y))), 0, 2)
-                FROM TA_Tbl_Shift h
-                WHERE h.Shift_Id = sid AND (h.Shift_EndTime > h.Shift_StartTime OR CURTIME() >= h.Shift_EndTime)
+    SET body = (SELECT IF(EXISTS (SELECT 1 FROM vw_TA_Punch u WHERE u.Employee_Id = EmployeeId AND u.Punch_Type = 'IN'
+                                    AND u.Punch_DateTime >= y - INTERVAL 1 DAY AND u.PunchDate = y), 0, 1)
+                     + IF(EXISTS (SELECT 1 FROM vw_TA_Punch u WHERE u.Employee_Id = EmployeeId AND u.Punch_Type = 'OUT'
+                                    AND u.Punch_DateTime >= y - INTERVAL 1 DAY AND u.PunchDate = y), 0, 2)
+                FROM vw_TA_ShiftDay h
+                WHERE h.Employee_Id = EmployeeId AND h.WorkDate = y AND NOW() >= h.EndAt
                   AND NOT EXISTS (SELECT 1 FROM TA_Tbl_Holiday d WHERE d.Holiday_Date = y)
                   AND NOT EXISTS (SELECT 1 FROM TA_Tbl_LeaveApplication l WHERE l.Employee_Id = EmployeeId
                                     AND l.Status = 'Approved' AND y BETWEEN l.Leave_FromDate AND l.Leave_ToDate)

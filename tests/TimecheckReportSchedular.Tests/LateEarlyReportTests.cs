@@ -160,6 +160,25 @@ namespace TimecheckReportSchedular.Tests
             Assert.Equal(expected == null ? new string[0] : new[] { expected }, rows.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[rows.Columns.Count - 1])));
         }
 
+        /// <summary>Each report takes a list of twelve employees as it takes the list of those among them who exist.</summary>
+        [Theory]
+        [InlineData("Report_Late_Entry", "0")]
+        [InlineData("Report_EarlyEntry", "0")]
+        [InlineData("Report_Early_Exit", "0")]
+        [InlineData("Report_Late_Exit", "0")]
+        [InlineData("Report_Exception", "0")]
+        [InlineData("Report_Absent", "0")]
+        [InlineData("Report_Punctuality", "0")]
+        [InlineData("Report_LessHoursWorked", "1")]
+        public void TwelveEmployeeListFiltersEachReport(string report, string reportType)
+        {
+            SeedDay();
+            Func<string, string> rows = list => string.Join("\n", new GetReports().SelectReportData("@fromDat=" + Day + ",@ToDat=" + Day + ",@ReportType=" + reportType + ",@EmployeeId=" + list, report, reportType)
+                .Tables.Cast<DataTable>().SelectMany(t => t.Rows.Cast<DataRow>()).Select(r => string.Join(" | ", r.ItemArray)));
+
+            Assert.Equal(rows("1~2~3"), rows("1~2~3~5~6~7~8~9~10~11~12~13"));
+        }
+
         /// <summary>Which allocated days count as working days, seen through the absent report.</summary>
         [Theory]
         [InlineData("plain", true)]

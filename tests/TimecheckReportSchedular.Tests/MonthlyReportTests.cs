@@ -90,6 +90,46 @@ namespace TimecheckReportSchedular.Tests
                 Assert.DoesNotContain(absent, text);
         }
 
+        // A 22:00-06:00 shift (grace 10 in): in 22:20 Tuesday, out 06:05 Wednesday; in 21:55, out 05:40 Thursday.
+        [Fact]
+        public void ConsoleMonthlyDetailPutsANightShiftOnItsDay()
+        {
+            Db.Reset();
+            Mailbox.Clear();
+            int nia = Seed.Employee("Nia", "Moon", "N1", Seed.Level("HQ")), night = Shift("22:00", "06:00");
+            Allocate(nia, "2024-06-04", night);
+            Allocate(nia, "2024-06-05", night);
+            Allocate(nia, "2024-06-06", night);
+            Seed.Punch(nia, "2024-06-04 22:20", "IN"); Seed.Punch(nia, "2024-06-05 06:05", "OUT");
+            Seed.Punch(nia, "2024-06-05 21:55", "IN"); Seed.Punch(nia, "2024-06-06 05:40", "OUT");
+
+            Programs.ConsoleLoadReport("Report_Monthly_Attendance", Filters + "1", "2024-06-02", "2024-06-08", "boss@example.com", 7, reportType: "1");
+
+            string text = Attachment("boss@example.com");
+            Assert.Contains("| 04/06/2024 | GS | 22:20 | 06:05 | 07:45 | 20 | 0 | 00:00 | P", text);
+            Assert.Contains("| 05/06/2024 | GS | 21:55 | 05:40 | 07:45 | 0 | 20 | 00:00 | P", text);
+            Assert.Contains("| 06/06/2024 | GS |  |  | 00:00 | 0 | 0 | 00:00 | A", text);
+        }
+
+        // Each report of the monthly procedures takes a list of twelve employees as it takes the list of those among them who exist.
+        [Theory]
+        [InlineData("Report_GeneralMonthly_Attendance", "0")]
+        [InlineData("Report_Monthly_Attendance", "0")]
+        [InlineData("Report_Monthly_Attendance", "1")]
+        [InlineData("MustoRollReport", "0")]
+        [InlineData("MustoRollReport", "1")]
+        [InlineData("Report_SummaryReport", "0")]
+        [InlineData("Report_Overtime", "OverTime")]
+        [InlineData("Report_Overtime", "OTCompOff")]
+        public void TwelveEmployeeListFiltersEachReport(string report, string type)
+        {
+            SeedWeek();
+            Func<string, string> rows = list => string.Join("\n", new GetReports().SelectReportData("@fromDat=2024-06-03,@ToDat=2024-06-06,@ReportType=" + type + ",@EmployeeId=" + list, report, type)
+                .Tables.Cast<System.Data.DataTable>().SelectMany(t => t.Rows.Cast<System.Data.DataRow>()).Select(r => string.Join(" | ", r.ItemArray)));
+
+            Assert.Equal(rows("1"), rows("1~3~5~7~9~11~13~15~17~19~21~23"));
+        }
+
         // The muster roll's Day1..Day31 are the range's days from its start, or its last 31 days when
         // longer; then the status row takes that start too.
         [Theory]

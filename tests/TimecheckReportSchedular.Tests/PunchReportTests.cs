@@ -123,6 +123,67 @@ namespace TimecheckReportSchedular.Tests
         }
 
         /// <summary>
+        /// A 22:00-06:00 shift (grace 10/10) on last week's Tuesday, Wednesday and Thursday: in 22:20,
+        /// out 06:05; in 21:55, out 05:40. The console's weekly pass counts each night on the shift's day.
+        /// </summary>
+        [Fact]
+        public void ConsoleWeeklyPassPutsANightShiftOnItsDay()
+        {
+            Db.Reset();
+            Mailbox.Clear();
+            DateTime sunday = DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek - 7);
+            Func<int, string> day = n => sunday.AddDays(n).ToString("yyyy-MM-dd");
+            int level = Seed.Level("Acme"), nia = Seed.Employee("Nia", "Moon", "N1", level);
+            int night = Db.Insert("INSERT INTO TA_Tbl_Shift (Shift_Name, Shift_ShortName, Shift_StartTime, Shift_EndTime, GraceIn, GraceOut) VALUES ('Night', 'NGT', '22:00', '06:00', 10, 10)");
+            foreach (int n in new[] { 2, 3, 4 })
+                Allocate(nia, day(n), night);
+            Punches(nia, day(2), "22:20 IN");
+            Punches(nia, day(3), "06:05 OUT,21:55 IN");
+            Punches(nia, day(4), "05:40 OUT");
+            foreach (string report in new[] { "Report_Detailed_Attendance", "Report_Discrepancy", "Report_WeeklyWorkHours", "Report_All_Swipes" })
+                Seed.Schedule("Weekly", report, report + "@localhost", companyId: level, dayFrom: "Sunday", dayTo: "Saturday",
+                    filters: Filters + (report == "Report_All_Swipes" ? ",@AllSwipesReportType=2" : ""));
+
+            Programs.ConsolePass("Weekly");
+
+            string detailed = Mailbox.Single("Report_Detailed_Attendance@localhost").Attachments.Values.Single();
+            Assert.Contains("| NGT | 22:00:00 | 06:00:00 | 22:20:00 | 06:05:00 | 7:45 | 20 | 0 | Present |", detailed);
+            Assert.Contains("| NGT | 22:00:00 | 06:00:00 | 21:55:00 | 05:40:00 | 7:45 | 0 | 20 | Present |", detailed);
+            Assert.Contains("No Records Found", Mailbox.Single("Report_Discrepancy@localhost").Subject);
+            string weekly = Mailbox.Single("Report_WeeklyWorkHours@localhost").Attachments.Values.Single();
+            Assert.Contains("| NGT | 22:20:00 | 06:05:00 | 7:45 | 8:00", weekly);
+            Assert.Contains("| NGT | 21:55:00 | 05:40:00 | 7:45 | 8:00", weekly);
+            string pairs = Mailbox.Single("Report_All_Swipes@localhost").Attachments.Values.Single();
+            Assert.Contains("| 22:20:00 | 06:05:00 | 7:45 | Matched", pairs);
+            Assert.Contains("| 21:55:00 | 05:40:00 | 7:45 | Matched", pairs);
+        }
+
+        /// <summary>
+        /// A punch belongs to the day whose shift window (six hours either side) holds it: where two
+        /// windows do, the nearer shift's, an IN the later and an OUT the earlier of two as near; in
+        /// no window, its calendar day. "+" marks Tuesday's punches.
+        /// </summary>
+        [Theory]
+        [InlineData("22:00-06:00", "09:00-17:00", "22:00 IN,+06:00 OUT,+08:55 IN,+17:00 OUT", "22:00-06:00, 08:55-17:00", "")]
+        [InlineData("22:00-06:00", "06:00-14:00", "22:00 IN,+06:00 OUT,+06:00 IN,+14:00 OUT", "22:00-06:00, 06:00-14:00", "")]
+        [InlineData("14:00-22:00", null, "14:00 IN,+03:59 OUT", "14:00-03:59", "")]
+        [InlineData("14:00-22:00", null, "14:00 IN,+04:00 OUT", "", "14:00-?, ?-04:00")]
+        public void PunchesBelongToTheDayWhoseShiftWindowHoldsThem(string monday, string tuesday, string punches, string matched, string lone)
+        {
+            Db.Reset();
+            int ann = Seed.Employee("Ann", "Lee", "C001", Seed.Level("Acme"));
+            foreach (var shift in new[] { Tuple.Create(From, monday), Tuple.Create(To, tuesday) }.Where(t => t.Item2 != null))
+                Allocate(ann, shift.Item1, Db.Insert("INSERT INTO TA_Tbl_Shift (Shift_Name, Shift_ShortName, Shift_StartTime, Shift_EndTime) VALUES ('S', 'S', @p0, @p1)",
+                    shift.Item2.Split('-')[0], shift.Item2.Split('-')[1]));
+            foreach (string punch in punches.Split(','))
+                Punches(ann, punch.StartsWith("+") ? To : From, punch.TrimStart('+'));
+            string filters = "@fromDat=" + From + ",@ToDat=" + To + ",@ReportType=0,@AllSwipesReportType=";
+
+            Assert.Equal(matched, Pairs(new GetReports().SelectReportData(filters + "2", "Report_All_Swipes", "0").Tables[0]));
+            Assert.Equal(lone, Pairs(new GetReports().SelectReportData(filters + "4", "Report_All_Swipes", "0").Tables[0]));
+        }
+
+        /// <summary>
         /// Both programs drop the category columns, pad to 20 and rename from index 16 on to
         /// Field1.., leaving Others; HeaderLabels keeps the names from before the renaming.
         /// </summary>

@@ -119,6 +119,27 @@ namespace TimecheckReportSchedular.Tests
                 Assert.DoesNotContain(Fill(part, d), listing[part.Substring(0, part.IndexOf(':'))]);
         }
 
+        // Each report takes a list of twelve employees as it takes the list of those among them who exist.
+        [Theory]
+        [InlineData("Report_Employee_Shift_Allocation", "0")]
+        [InlineData("Report_Employee_Shift_Allocation", "1")]
+        [InlineData("Report_ShiftNotAllocated", "0")]
+        [InlineData("Report_Leave", "0")]
+        [InlineData("Report_Leave", "1")]
+        [InlineData("DailyReport-DailyLeave", "0")]
+        [InlineData("Report_Permission", "0")]
+        [InlineData("DailyReport-DailyPermission", "0")]
+        [InlineData("Report_OnDutyEntry", "0")]
+        public void TwelveEmployeeListFiltersEachReport(string report, string reportType)
+        {
+            DateTime d = Start();
+            Func<string, string> rows = list => string.Join("\n", new GetReports().SelectReportData("@fromDat=" + d.ToString("yyyy-MM-dd") + ",@ToDat=" +
+                d.AddDays(2).ToString("yyyy-MM-dd") + ",@ReportType=" + reportType + ",@IntimationType=P,@EmployeeId=" + list, report, reportType)
+                .Tables.Cast<DataTable>().SelectMany(t => t.Rows.Cast<DataRow>()).Select(r => string.Join(" | ", r.ItemArray)));
+
+            Assert.Equal(rows("1~3"), rows("1~3~5~7~9~11~13~15~17~19~21~23"));
+        }
+
         private static string Fill(string part, DateTime d) => part.Substring(part.IndexOf(':') + 1)
             .Replace("{M}", d.ToString("MMMM", CultureInfo.InvariantCulture))
             .Replace("{D+1}", d.AddDays(1).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture))
