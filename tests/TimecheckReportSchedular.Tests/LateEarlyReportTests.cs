@@ -173,8 +173,7 @@ namespace TimecheckReportSchedular.Tests
         public void TwelveEmployeeListFiltersEachReport(string report, string reportType)
         {
             SeedDay();
-            Func<string, string> rows = list => string.Join("\n", new GetReports().SelectReportData("@fromDat=" + Day + ",@ToDat=" + Day + ",@ReportType=" + reportType + ",@EmployeeId=" + list, report, reportType)
-                .Tables.Cast<DataTable>().SelectMany(t => t.Rows.Cast<DataRow>()).Select(r => string.Join(" | ", r.ItemArray)));
+            Func<string, string> rows = list => Programs.ReportRows("@fromDat=" + Day + ",@ToDat=" + Day + ",@ReportType=" + reportType + ",@EmployeeId=" + list, report, reportType);
 
             Assert.Equal(rows("1~2~3"), rows("1~2~3~5~6~7~8~9~10~11~12~13"));
         }

@@ -124,8 +124,7 @@ namespace TimecheckReportSchedular.Tests
         public void TwelveEmployeeListFiltersEachReport(string report, string type)
         {
             SeedWeek();
-            Func<string, string> rows = list => string.Join("\n", new GetReports().SelectReportData("@fromDat=2024-06-03,@ToDat=2024-06-06,@ReportType=" + type + ",@EmployeeId=" + list, report, type)
-                .Tables.Cast<System.Data.DataTable>().SelectMany(t => t.Rows.Cast<System.Data.DataRow>()).Select(r => string.Join(" | ", r.ItemArray)));
+            Func<string, string> rows = list => Programs.ReportRows("@fromDat=2024-06-03,@ToDat=2024-06-06,@ReportType=" + type + ",@EmployeeId=" + list, report, type);
 
             Assert.Equal(rows("1"), rows("1~3~5~7~9~11~13~15~17~19~21~23"));
         }

@@ -1,6 +1,7 @@
 extern alias console;
 
 using System;
+using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -70,6 +71,11 @@ namespace TimecheckReportSchedular.Tests
             Call(Console(), "LoadReport", reportName, filters, from, to, toEmail, ccEmail, scheduleId, DateFormat, TimeFormat, subject, content,
                 from, to, language, companyId, reportType, emailSendType, authentication, fileType);
         }
+
+        /// <summary>Every row of every table that GetReports selects for the report, a line each.</summary>
+        public static string ReportRows(string filters, string report, string reportType) =>
+            string.Join("\n", new GetReports().SelectReportData(filters, report, reportType).Tables.Cast<DataTable>()
+                .SelectMany(t => t.Rows.Cast<DataRow>()).Select(r => string.Join(" | ", r.ItemArray)));
 
         public static object Call(object target, string method, params object[] args)
         {

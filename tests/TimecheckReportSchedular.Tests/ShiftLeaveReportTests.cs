@@ -133,9 +133,8 @@ namespace TimecheckReportSchedular.Tests
         public void TwelveEmployeeListFiltersEachReport(string report, string reportType)
         {
             DateTime d = Start();
-            Func<string, string> rows = list => string.Join("\n", new GetReports().SelectReportData("@fromDat=" + d.ToString("yyyy-MM-dd") + ",@ToDat=" +
-                d.AddDays(2).ToString("yyyy-MM-dd") + ",@ReportType=" + reportType + ",@IntimationType=P,@EmployeeId=" + list, report, reportType)
-                .Tables.Cast<DataTable>().SelectMany(t => t.Rows.Cast<DataRow>()).Select(r => string.Join(" | ", r.ItemArray)));
+            Func<string, string> rows = list => Programs.ReportRows("@fromDat=" + d.ToString("yyyy-MM-dd") + ",@ToDat=" + d.AddDays(2).ToString("yyyy-MM-dd") +
+                ",@ReportType=" + reportType + ",@IntimationType=P,@EmployeeId=" + list, report, reportType);
 
             Assert.Equal(rows("1~3"), rows("1~3~5~7~9~11~13~15~17~19~21~23"));
         }
