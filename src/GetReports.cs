@@ -145,23 +145,29 @@ public class GetReports
     public static DataSet GetDataSet(string sql)
     {
 
+        SqlDataAdapter da = new SqlDataAdapter();
         try
         {
             DataSet ds = new DataSet();
-            SqlDataAdapter da = new SqlDataAdapter();
             da.SelectCommand = GetDataCommand(sql);
             da.Fill(ds);
-            // Closes the connection that GetDataCommand opened before the filled DataSet is
-            // returned.
-            da.SelectCommand.Connection.Close();
-            da.SelectCommand.Dispose();
-            da.Dispose();
             return ds;
         }
         catch (Exception ex)
         {
 
             throw ex;
+        }
+        finally
+        {
+            // Closes the connection that GetDataCommand opened, whether the fill succeeded or
+            // failed.
+            if (da.SelectCommand != null)
+            {
+                da.SelectCommand.Connection.Close();
+                da.SelectCommand.Dispose();
+            }
+            da.Dispose();
         }
     }
 
@@ -176,18 +182,13 @@ public class GetReports
     public static DataSet GetDataSet(string sql, Hashtable param)
     {
 
+        SqlDataAdapter da = new SqlDataAdapter();
         try
         {
 
             DataSet ds = new DataSet();
-            SqlDataAdapter da = new SqlDataAdapter();
             da.SelectCommand = GetDataCommand(sql, param);
             da.Fill(ds);
-            // Closes the connection that GetDataCommand opened before the filled DataSet is
-            // returned.
-            da.SelectCommand.Connection.Close();
-            da.SelectCommand.Dispose();
-            da.Dispose();
             return ds;
         }
         catch (Exception ex)
@@ -195,6 +196,17 @@ public class GetReports
 
             throw ex;
 
+        }
+        finally
+        {
+            // Closes the connection that GetDataCommand opened, whether the fill succeeded or
+            // failed.
+            if (da.SelectCommand != null)
+            {
+                da.SelectCommand.Connection.Close();
+                da.SelectCommand.Dispose();
+            }
+            da.Dispose();
         }
     }
     #endregion
@@ -802,8 +814,8 @@ public class GetReports
         return ReportSet;
     }
     /// <summary>
-    /// Returns null when the temporary procedure gives no rows. Any exception is caught, and
-    /// whatever was built up to that point is returned.
+    /// Returns null when the temporary procedure gives no rows. An exception is passed on to
+    /// the caller, so no partly built table is returned.
     /// </summary>
     private DataTable TempShiftAllocation(Hashtable htable)
     {
@@ -899,6 +911,7 @@ public class GetReports
         }
         catch (Exception ex)
         {
+            throw ex;
         }
         return tempTable;
     }
@@ -1065,25 +1078,32 @@ public class GetReports
         }
     }
     /// <summary>
-    /// Runs a procedure that returns no rows. On success, it closes and disposes the connection
-    /// that GetDataCommand opened.
+    /// Runs a procedure that returns no rows. It closes and disposes the connection that
+    /// GetDataCommand opened, whether the command succeeded or failed.
     /// </summary>
     public static void ExecuteCommand(string sql, Hashtable param)
     {
 
+        SqlCommand cmd = null;
         try
         {
-            SqlCommand cmd = GetDataCommand(sql, param);
+            cmd = GetDataCommand(sql, param);
 
             cmd.ExecuteNonQuery();
-            cmd.Connection.Close();
-            cmd.Connection.Dispose();
-            cmd.Dispose();
 
         }
         catch (Exception ex)
         {
             throw ex;
+        }
+        finally
+        {
+            if (cmd != null)
+            {
+                cmd.Connection.Close();
+                cmd.Connection.Dispose();
+                cmd.Dispose();
+            }
         }
     }
     public void InsertEmailScheduleStatus(int ScheduleId, string DurationFrom, string DurationTo, string SentDate, int Status)

@@ -122,6 +122,25 @@ namespace TimecheckReportSchedular.Tests
             Assert.Equal(new[] { new object[] { 1, Seed.Today, Seed.Today } }, Statuses(id));
         }
 
+        /// <summary>A status insert, a query with a rejected parameter and a missing procedure, each failing, give their connections back.</summary>
+        [Fact]
+        public void FailedCommandsCloseTheirConnections()
+        {
+            Db.Reset();
+            Func<long> open = () => Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE USER = 'timecheck'"));
+            GetReports.GetDataSet("Proc_TA_DateandTimeFormat");
+            long before = open();
+
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.ThrowsAny<Exception>(() => new GetReports().InsertEmailScheduleStatus(1, "", "", "", 0));
+                Assert.ThrowsAny<Exception>(() => GetReports.GetDataSet("Proc_TA_Rpt_header_email", new System.Collections.Hashtable { { "@LevelId", "Acme" } }));
+                Assert.ThrowsAny<Exception>(() => GetReports.GetDataSet("Proc_TA_NoSuchProcedure"));
+            }
+
+            Assert.Equal(before, open());
+        }
+
         [Fact]
         public void NoRowsMailsNoRecordsFoundAndAFailureWritesStatusZero()
         {
