@@ -1368,21 +1368,6 @@ namespace TimecheckReportSchedular
                 DataSet dsReportHeader = new DataSet();
                 dsReportHeader = objGetReports.getHeader(CompanyId);
 
-                #region Punch Deviation and Multilingual report one day earlier
-                // This one-day shift comes on top of the same shift in GetEmailSchedule, so the
-                // data range for these two reports is two days before the scheduled one.
-                // FromDateInReport and ToDateInReport are not shifted here.
-                if (ReportName == "Report_FirstInPunchDifference" || ReportName == "System_MultiLingual")
-                {
-                    DateTime shiftDate = Convert.ToDateTime(FromDate);
-                    shiftDate = shiftDate.AddDays(-1);
-                    FromDate = shiftDate.ToShortDateString();
-                    shiftDate = Convert.ToDateTime(ToDate);
-                    shiftDate = shiftDate.AddDays(-1);
-                    ToDate = shiftDate.ToShortDateString();
-                }
-                #endregion
-
                 #region Report Type Changed to Displayname for Late and Early Entry
                 //Report_Late_Entry Given changes to get preview because displayname and FormName are same item like Late and Early Entry Report
                 if (ReportName == "Report_Late_Entry")

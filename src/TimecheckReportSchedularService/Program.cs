@@ -151,10 +151,8 @@ namespace TimecheckReportSchedularService
                         if (dsEmailSchedule.Tables[0].Rows[0]["displayName"].ToString() == "Report_FirstInPunchDifference" || dsEmailSchedule.Tables[0].Rows[0]["displayName"].ToString() == "System_MultiLingual")
                         {
                             // Report_FirstInPunchDifference and System_MultiLingual are moved back
-                            // one day here, and LoadReport moves them back one more day before
-                            // querying. The data range therefore ends two days before the range
-                            // the schedule produced. The formatted range built below reflects only
-                            // this first shift.
+                            // one day here. The query, the status rows and the formatted range built
+                            // below all use the shifted dates.
                             strFromDate = Convert.ToDateTime(strFromDate).AddDays(-1).ToShortDateString();
                             strToDate = Convert.ToDateTime(strToDate).AddDays(-1).ToShortDateString();
                         }
@@ -425,15 +423,6 @@ namespace TimecheckReportSchedularService
             dsHeaderInfo = objWebserviceclient.getHeader(CompanyId);
 
             DataSet ds = new DataSet();
-            if (ReportName == "Report_FirstInPunchDifference" || ReportName == "System_MultiLingual")
-            {
-                // This is the second one-day shift for these two reports; GetEmailSchedule has
-                // already shifted them once. With a schedule range of D to D, the query receives
-                // D-2 to D-2 while the mail header shows D-1. Filters, status rows and link dates
-                // all use the shifted values.
-                FromDate = Convert.ToDateTime(FromDate).AddDays(-1).ToShortDateString();
-                ToDate = Convert.ToDateTime(ToDate).AddDays(-1).ToShortDateString();
-            }
             // A stored Report_Late_Entry schedule can stand for four reports, chosen by
             // ReportType. The case chosen in the switch below changes with it. ReportName1 also
             // changes, so the mail placeholder {Report Name} shows the mapped name. Any other
@@ -579,7 +568,7 @@ namespace TimecheckReportSchedularService
                     catch (Exception Ex)
                     {
                         // Any failure in building, exporting or mailing lands here and is recorded
-                        // as status 0 for the shifted range. The run moves on to the next
+                        // as status 0 for the schedule's range. The run moves on to the next
                         // schedule.
                         objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }

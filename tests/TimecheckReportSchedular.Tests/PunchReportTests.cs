@@ -64,18 +64,17 @@ namespace TimecheckReportSchedular.Tests
             new object[] { "Report_WeeklyWorkHours", "1", Filters, "English", "WeeklyWorkHoursSummary.rpt", "| 8:50 | 16:00 | 7:10 | Short" },
             new object[] { "Report_Detailed_Attendance", "0", Filters, "English", "detailedAttendance.rpt", "| 6:50 | 10 | 0 | Present | 09:10:00 | 12:00:00 | 13:00:00 | 17:00:00 | " },
             new object[] { "Report_Detailed_Attendance", "0", Filters, "Arabic", "detailedAttendance_AR.rpt", "| 2:00 | 0 | 240 | Present | 08:55:00 |  | 10:00:00 | 11:00:00 | ?-11:30, 12:00-13:00" },
-            // Asked for Tuesday, the report runs a day earlier: Monday's first IN, 10 minutes late.
+            // Monday's first IN, 10 minutes late.
             new object[] { "Report_FirstInPunchDifference", "0", "@fromDat= Duration_From ,@ToDat= Duration_To ", "English", "RptInPunchDeviationHours.rpt", "| GEN | 09:00:00 | 09:10:00 | 10 | 0:10" },
         };
 
         private static string Listing(bool service, string report, string reportType, string filters, string language, string expectedLayout)
         {
-            string from = report == "Report_FirstInPunchDifference" ? To : From;
             string to = service ? "service@localhost" : "console@localhost";
             if (service)
-                Programs.ServiceLoadReport(report, filters, from, To, to, 1, reportType, language: language);
+                Programs.ServiceLoadReport(report, filters, From, To, to, 1, reportType, language: language);
             else
-                Programs.ConsoleLoadReport(report, filters, from, To, to, 1, reportType, language: language);
+                Programs.ConsoleLoadReport(report, filters, From, To, to, 1, reportType, language: language);
             string listing = Mailbox.Single(to).Attachments.Values.Single();
             Assert.Equal("Layout: " + (service ? expectedLayout : Path.GetFullPath("Reports\\" + expectedLayout)), listing.Split('\n')[0].TrimEnd('\r'));
             return listing;

@@ -122,6 +122,34 @@ namespace TimecheckReportSchedular.Tests
             Assert.Equal(new[] { new object[] { 1, Seed.Today, Seed.Today } }, Statuses(id));
         }
 
+        /// <summary>
+        /// The first-in difference runs on the day before the schedule's range: its rows, its
+        /// {Duration} and its status row, in either program.
+        /// </summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void FirstInDifferenceReportsTheDayBefore(bool console)
+        {
+            int level = Start();
+            string yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
+            int ben = Seed.Employee("Ben", "Ray", "C002", level);
+            int shift = Db.Insert("INSERT INTO TA_Tbl_Shift (Shift_Name, Shift_ShortName, Shift_StartTime, Shift_EndTime) VALUES ('General', 'GEN', '09:00', '17:00')");
+            Db.Exec("INSERT INTO TA_Tbl_ShiftAllocation (Employee_Id, Allocation_Date, Shift_Id) VALUES (@p0, @p1, @p2)", ben, yesterday, shift);
+            Seed.Punch(ben, yesterday + " 09:10", "IN");
+            int id = Seed.Schedule("Daily", "Report_FirstInPunchDifference", "first@localhost", companyId: level, subject: "{Duration}");
+
+            if (console)
+                Programs.ConsolePass("Daily");
+            else
+                Programs.ServicePass("Daily");
+
+            Mail mail = Mailbox.Single("first@localhost");
+            Assert.Equal(DateTime.Today.AddDays(-1).ToString("dd-MM-yyyy"), mail.Subject);
+            Assert.Contains("| Ben Ray | C002 | Acme |", mail.Attachments.Values.Single());
+            Assert.Equal(new[] { new object[] { 1, yesterday, yesterday } }, Statuses(id));
+        }
+
         /// <summary>A status insert, a query with a rejected parameter and a missing procedure, each failing, give their connections back.</summary>
         [Fact]
         public void FailedCommandsCloseTheirConnections()
