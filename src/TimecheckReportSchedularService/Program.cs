@@ -349,11 +349,8 @@ namespace TimecheckReportSchedularService
             // markup is added at the end of the template body, after anything the template already
             // holds.
             strbody = strbody + "{Link}";
+            // Links point at the VirualDirectory setting; a missing setting throws here.
             strLink = ConfigurationSettings.AppSettings["VirualDirectory"].ToString();
-            // This assignment replaces the VirualDirectory setting read on the previous line, so
-            // links always use this fixed host and path. The read still throws if the setting is
-            // missing.
-            strLink = "localhost:10316/Application/";
             // Authentication 1 links to Index.aspx with only the schedule and dates. Every other
             // value links straight to the report viewer and also passes language and formats. Each
             // query value is passed through Encryption.Encrypt with an empty second argument.
@@ -369,8 +366,7 @@ namespace TimecheckReportSchedularService
                     if (strLinkMain.Contains("{LinkHref}"))
                     {
                         // The link is plain http, built from the host above with no trailing-slash
-                        // handling. The fixed host already ends in "/", so the URL contains
-                        // "//Index.aspx".
+                        // handling. A setting that ends in "/" gives "//Index.aspx".
                         strLinkHref = "http://" + strLink.Trim() + "/Index.aspx?ScheduleId=" + Encryption.Encrypt(Convert.ToString(ScheduleId), "") + "&FromDate=" + Encryption.Encrypt(Convert.ToString(FromDate), "") + "&ToDate=" + Encryption.Encrypt(Convert.ToString(Todate), "");
                         strLinkMain = strLinkMain.Replace("{LinkHref}", strLinkHref);
                     }

@@ -99,14 +99,18 @@ namespace TimecheckReportSchedular.Tests
         }
 
         [Theory]
-        [InlineData(1, "http://localhost/TimeCheck/Index.aspx?ScheduleId=", new[] { "ScheduleId", "FromDate", "ToDate" })]
-        [InlineData(0, "http://localhost/TimeCheck/Reports/TA_UI_Report_ReportViewer.aspx?ScheduleId=", new[] { "ScheduleId", "Language", "FromDate", "ToDate", "DateFormat", "TimeFormat" })]
-        public void LinkMailsCarryEncryptedQueryValues(int authentication, string page, string[] keys)
+        [InlineData(1, "http://localhost/TimeCheck/Index.aspx?ScheduleId=", new[] { "ScheduleId", "FromDate", "ToDate" }, false)]
+        [InlineData(0, "http://localhost/TimeCheck/Reports/TA_UI_Report_ReportViewer.aspx?ScheduleId=", new[] { "ScheduleId", "Language", "FromDate", "ToDate", "DateFormat", "TimeFormat" }, false)]
+        [InlineData(1, "http://localhost/TimeCheck/Index.aspx?ScheduleId=", new[] { "ScheduleId", "FromDate", "ToDate" }, true)]
+        public void LinkMailsCarryEncryptedQueryValues(int authentication, string page, string[] keys, bool console)
         {
             int level = Start();
             int id = Seed.Schedule("Daily", "Report_RawData", "link@localhost", companyId: level, emailSendType: 2, authentication: authentication, content: "See below");
 
-            Programs.ServicePass("Daily");
+            if (console)
+                Programs.ConsolePass("Daily");
+            else
+                Programs.ServicePass("Daily");
 
             Mail mail = Mailbox.Single("link@localhost");
             Assert.Empty(mail.Attachments);
