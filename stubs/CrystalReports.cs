@@ -26,9 +26,14 @@ namespace CrystalDecisions.CrystalReports.Engine
 
         public PrintOptions PrintOptions { get; } = new PrintOptions();
 
+        /// <summary>
+        /// Opens the layout; its print options replace those set before. No layout is read here,
+        /// so the paper size becomes the default.
+        /// </summary>
         public void Load(string filename)
         {
             layout = filename;
+            PrintOptions.PaperSize = PaperSize.DefaultPaperSize;
         }
 
         public void SetParameterValue(string name, object value)

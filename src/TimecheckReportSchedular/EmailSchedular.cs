@@ -3209,9 +3209,6 @@ namespace TimecheckReportSchedular
 
                                             if (EmailSendType == 1)
                                             {
-                                                // The paper size is set before Load, and Load may
-                                                // replace it with the size stored in the .rpt.
-                                                rptDoc.PrintOptions.PaperSize = PaperSize.PaperCsheet;
                                                 if (LanguageName == "Arabic")
                                                 {
                                                     rptDoc.Load(ExePath + "EmployeInOutSummary_AR.rpt");
@@ -3220,6 +3217,9 @@ namespace TimecheckReportSchedular
                                                 {
                                                     rptDoc.Load(ExePath + "EmployeeInOutSummary.rpt");
                                                 }
+                                                // The paper size is set after Load, which replaces
+                                                // it with the size stored in the .rpt.
+                                                rptDoc.PrintOptions.PaperSize = PaperSize.PaperCsheet;
 
                                                 rptDoc.Database.Tables["Header"].SetDataSource(dtHeader);
                                                 rptDoc.Database.Tables["Table"].SetDataSource(dsInOutReport.Tables[0]);

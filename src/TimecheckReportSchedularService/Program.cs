@@ -2291,7 +2291,6 @@ namespace TimecheckReportSchedularService
                                         {
 
 
-                                            rptDoc.PrintOptions.PaperSize = CrystalDecisions.Shared.PaperSize.PaperCsheet;
                                             if (LanguageName == "Arabic")
                                             {
                                                 rptDoc.Load(Path.GetFullPath("Reports\\EmployeInOutSummary_AR.rpt"));
@@ -2300,6 +2299,8 @@ namespace TimecheckReportSchedularService
                                             {
                                                 rptDoc.Load(Path.GetFullPath("Reports\\EmployeeInOutSummary.rpt"));
                                             }
+                                            // Set after Load, which takes the layout's own paper size.
+                                            rptDoc.PrintOptions.PaperSize = CrystalDecisions.Shared.PaperSize.PaperCsheet;
                                             rptDoc.Database.Tables["Header"].SetDataSource(dsHeader);
                                             rptDoc.Database.Tables["Table"].SetDataSource(dsData.Tables[0]);
                                             rptDoc.Database.Tables["Table_1"].SetDataSource(dsHeaderInfo.Tables[0]);

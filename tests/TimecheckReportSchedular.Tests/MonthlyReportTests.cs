@@ -52,7 +52,7 @@ namespace TimecheckReportSchedular.Tests
             new object[] { "Report_Monthly_Attendance", "1", "", "RptMonthlyAttendanceDetail.rpt",
                 new[] { "{A} | Ann Lee | C1 | 03/06/2024 | GS | 09:20 | 18:30 | 09:10 | 20 | 0 | 01:10 | P", "Table Table1", "{A} | Ann Lee | C1 | HQ | 2 | 1 | 0 | 1 | 0 | 0 | 11:10 | 03:10" }, null },
             new object[] { "MustoRollReport", "0", "", "EmployeeInOutSummary.rpt",
-                new[] { "|  | 29 | Form 25 Report |", "Ann Lee |  | Clerk | C1 | 2 | 1 | 0 | 1 | 03:10 | P | A | P | H |  | ", "Bob Ray |  |  | C2 | 0 | 1 | 1 | 2 | 00:00 | A | L | WO | H |  | ", "03 Mon | 04 Tue | 05 Wed | 06 Thu |  | " }, null },
+                new[] { "paper: PaperCsheet", "|  | 29 | Form 25 Report |", "Ann Lee |  | Clerk | C1 | 2 | 1 | 0 | 1 | 03:10 | P | A | P | H |  | ", "Bob Ray |  |  | C2 | 0 | 1 | 1 | 2 | 00:00 | A | L | WO | H |  | ", "03 Mon | 04 Tue | 05 Wed | 06 Thu |  | " }, null },
             new object[] { "MustoRollReport", "1", "", "EmployeeInOut.rpt",
                 new[] { "{A} | Ann Lee | C1 | HQ | 05/06/2024 | Off | 10:00 | 12:00 | 02:00 | P", "Table Table1", "{B} | Bob Ray | C2 | HQ | 0 | 1 | 1 | 1 | 1 | 1 | 00:00 | 00:00", "Parameter Display = Both" }, null },
             new object[] { "Report_SummaryReport", "0", "", "SummaryReport.rpt",
