@@ -350,10 +350,7 @@ namespace TimecheckReportSchedular
                                 htInsert.Clear();
                                 htInsert.Add("@Appid", 0);
                                 htInsert.Add("@Type", "D");
-                                // Convert.ToInt16 limits employee ids to 32767. A larger id
-                                // throws, and the outer catch then stops the reminders for the
-                                // rest of the list.
-                                htInsert.Add("@Employeeid", Convert.ToInt16(dataRow["Employee_Id"]));
+                                htInsert.Add("@Employeeid", Convert.ToInt32(dataRow["Employee_Id"]));
                                 htInsert.Add("@ccMailID", "");
                                 GetReports.ExecuteCommand("Proc_TA_InsertAndUpdateRemainder", htInsert);
                             }
@@ -528,7 +525,7 @@ namespace TimecheckReportSchedular
                             // procedure must split it.
                             htInsert.Add("@Appid", strAppID);
                             htInsert.Add("@Type", "P");
-                            htInsert.Add("@Employeeid", Convert.ToInt16(EmpId));
+                            htInsert.Add("@Employeeid", Convert.ToInt32(EmpId));
                             // Permission reminders record an empty CC, while leave reminders
                             // record the actual CC address.
                             htInsert.Add("@ccMailID", "");
@@ -715,7 +712,7 @@ namespace TimecheckReportSchedular
                             htInsert.Clear();
                             htInsert.Add("@Appid", strAppID);
                             htInsert.Add("@Type", "L");
-                            htInsert.Add("@Employeeid", Convert.ToInt16(EmpId));
+                            htInsert.Add("@Employeeid", Convert.ToInt32(EmpId));
                             htInsert.Add("@ccMailID", ccMailID);
                             GetReports.ExecuteCommand("Proc_TA_InsertAndUpdateRemainder", htInsert);
                         }

@@ -141,6 +141,22 @@ namespace TimecheckReportSchedular.Tests
             Assert.Equal(string.Join(";", leaves.Select(id => $"L,{id},{ann},{Boss}")), Recorded());
         }
 
+        /// <summary>An employee id above 32767 gets the leave, permission and discrepancy reminders and their records.</summary>
+        [Fact]
+        public void RemindersReachALargeEmployeeId()
+        {
+            Staff();
+            int ann = 40000;
+            Db.Exec("UPDATE TA_Tbl_Employee SET Employee_Id = @p0 WHERE EmailId = @p1", ann, Ann);
+            int leave = Leave(ann, 2, 2), permission = Permission(ann, 1);
+            Shift(ann);
+
+            Remind();
+
+            Assert.Equal(3, Mailbox.For(Ann).Count);
+            Assert.Equal($"D,0,{ann},;L,{leave},{ann},{Boss};P,{permission},{ann},", Recorded());
+        }
+
         /// <summary>A service ticking again the same day sends nothing; the next day reminds again.</summary>
         [Fact]
         public void AReminderIsSentOnceADay()
