@@ -17,7 +17,7 @@ namespace CrystalDecisions.CrystalReports.Engine
 {
     using CrystalDecisions.Shared;
 
-    public class ReportDocument
+    public class ReportDocument : System.IDisposable
     {
         private string layout;
         private readonly List<string> parameters = new List<string>();
@@ -44,6 +44,18 @@ namespace CrystalDecisions.CrystalReports.Engine
         public void SetParameterValue(string name, object value, string subreport)
         {
             parameters.Add(subreport + "." + name + " = " + value);
+        }
+
+        /// <summary>Ends the document: what was loaded and set on it is dropped.</summary>
+        public void Close()
+        {
+            layout = null;
+            parameters.Clear();
+        }
+
+        public void Dispose()
+        {
+            Close();
         }
 
         public void ExportToDisk(ExportFormatType formatType, string fileName)

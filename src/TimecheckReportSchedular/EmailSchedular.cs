@@ -1921,15 +1921,13 @@ namespace TimecheckReportSchedular
                                     body = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                     TriggerMail(body, Subject, ToEmail, CCEmail, null);
                                 }
-                                objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, DateTime.Now.ToString("yyyy-MM-dd"), 1);
                             }
                             else
                             {
                                 Subject = Subject + " -  No Records Found ";
                                 TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
                             }
-                            // This runs after either branch, so a successful send records status 1
-                            // twice.
+                            // This runs after either branch, once.
                             objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, DateTime.Now.ToString("yyyy-MM-dd"), 1);
                         }
                         catch (Exception ex)
@@ -2383,9 +2381,7 @@ namespace TimecheckReportSchedular
                         }
                         catch (Exception ex)
                         {
-                            // This catch formats the date through the thread culture rather than
-                            // yyyy-MM-dd, so its status row holds a date in MM/dd/yyyy form.
-                            objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, DateTime.Now.ToString(), 0);
+                            objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, DateTime.Now.ToString("yyyy-MM-dd"), 0);
                             WriteErrorToEventLog("Function :", " Load Report : Report_Late_Exit --->" + ex.Message);
                         }
                         break;
@@ -3713,6 +3709,9 @@ namespace TimecheckReportSchedular
                         break;
                         #endregion
                 }
+                // Releases the document's engine job once the schedule is done.
+                rptDoc.Close();
+                rptDoc.Dispose();
             }
             catch (Exception ex)
             {
@@ -3723,7 +3722,7 @@ namespace TimecheckReportSchedular
         /// <summary>
         /// Exports the report to path + ReportName + extension, mails it and deletes the file. Two
         /// schedules with the same report name in one folder reuse the same file name. A format
-        /// other than PDF, Excel, RichText or Word sends nothing.
+        /// other than PDF, Excel, RichText or Word sends nothing and throws.
         /// </summary>
         public void EmailSendWithAttachment(string FileFormat, string EmailContent, string Subject, string ToEmail, string CCEmail, string ReportName
                                         , ReportDocument rptDoc, string path)
@@ -3744,45 +3743,71 @@ namespace TimecheckReportSchedular
                     case "PDF":
                         rptDoc.ExportToDisk(ExportFormatType.PortableDocFormat, path + ReportName + ".pdf");
                         Attachment att = new Attachment(path + ReportName + ".pdf");
-                        TriggerMail(EmailContent, Subject, ToEmail, CCEmail, att);
-                        // The attachment holds the file open, so it is disposed before the delete.
-                        // Without this, File.Delete fails with a sharing error.
-                        att.Dispose();
-                        if (File.Exists(path + ReportName + ".pdf"))
+                        try
                         {
-                            File.Delete(path + ReportName + ".pdf");
+                            TriggerMail(EmailContent, Subject, ToEmail, CCEmail, att);
+                        }
+                        finally
+                        {
+                            // The attachment holds the file open, so it is disposed before the
+                            // delete, also when TriggerMail throws.
+                            att.Dispose();
+                            if (File.Exists(path + ReportName + ".pdf"))
+                            {
+                                File.Delete(path + ReportName + ".pdf");
+                            }
                         }
                         break;
                     case "Excel":
                         rptDoc.ExportToDisk(ExportFormatType.Excel, path + ReportName + ".xls");
                         att = new Attachment(path + ReportName + ".xls");
-                        TriggerMail(EmailContent, Subject, ToEmail, CCEmail, att);
-                        att.Dispose();
-                        if (File.Exists(path + ReportName + ".xls"))
+                        try
                         {
-                            File.Delete(path + ReportName + ".xls");
+                            TriggerMail(EmailContent, Subject, ToEmail, CCEmail, att);
+                        }
+                        finally
+                        {
+                            att.Dispose();
+                            if (File.Exists(path + ReportName + ".xls"))
+                            {
+                                File.Delete(path + ReportName + ".xls");
+                            }
                         }
                         break;
                     case "RichText":
                         rptDoc.ExportToDisk(ExportFormatType.RichText, path + ReportName + ".rtf");
                         att = new Attachment(path + ReportName + ".rtf");
-                        TriggerMail(EmailContent, Subject, ToEmail, CCEmail, att);
-                        att.Dispose();
-                        if (File.Exists(path + ReportName + ".rtf"))
+                        try
                         {
-                            File.Delete(path + ReportName + ".rtf");
+                            TriggerMail(EmailContent, Subject, ToEmail, CCEmail, att);
+                        }
+                        finally
+                        {
+                            att.Dispose();
+                            if (File.Exists(path + ReportName + ".rtf"))
+                            {
+                                File.Delete(path + ReportName + ".rtf");
+                            }
                         }
                         break;
                     case "Word":
                         rptDoc.ExportToDisk(ExportFormatType.WordForWindows, path + ReportName + ".doc");
                         att = new Attachment(path + ReportName + ".doc");
-                        TriggerMail(EmailContent, Subject, ToEmail, CCEmail, att);
-                        att.Dispose();
-                        if (File.Exists(path + ReportName + ".doc"))
+                        try
                         {
-                            File.Delete(path + ReportName + ".doc");
+                            TriggerMail(EmailContent, Subject, ToEmail, CCEmail, att);
+                        }
+                        finally
+                        {
+                            att.Dispose();
+                            if (File.Exists(path + ReportName + ".doc"))
+                            {
+                                File.Delete(path + ReportName + ".doc");
+                            }
                         }
                         break;
+                    default:
+                        throw new Exception("File type " + FileFormat + " is not PDF, Excel, RichText or Word");
                 }
             }
             catch (Exception ex)

@@ -61,12 +61,6 @@ namespace TimecheckReportSchedularService
             // ends the run. That prevents any later schedule basis from being processed.
             if (dsScheduleBasis.Tables[0].Rows.Count > 0)  //Checking if any record is exist
             {
-                //To check the schedule is done for previous day or previous week or previous month
-                string strFromDate = string.Empty;
-                string strToDate = string.Empty;
-                string strFromDateFormated = string.Empty;
-                string strToDateFormated = string.Empty;
-
                 DataSet dsActLang = new DataSet();
                 dsActLang = objWebServiceclient.GetActiveLanguage();
 
@@ -74,6 +68,12 @@ namespace TimecheckReportSchedularService
                 // ignored. One schedule yields at most one mail.
                 foreach (DataRow drSchedule in dsScheduleBasis.Tables[0].Rows)       //loop for each schedule
                 {
+                    //To check the schedule is done for previous day or previous week or previous month
+                    string strFromDate = string.Empty;
+                    string strToDate = string.Empty;
+                    string strFromDateFormated = string.Empty;
+                    string strToDateFormated = string.Empty;
+
                     DataSet dsEmailSchedule = new DataSet();
                     dsEmailSchedule = objWebServiceclient.GetEmailIdsForSendingEmail(Convert.ToInt32(drSchedule["ScheduleId"]));
 
@@ -111,10 +111,8 @@ namespace TimecheckReportSchedularService
                             // SelectDropDownItem, and the two trailing zeros are unused date
                             // numbers. The result holds its dates in columns 1 and 2.
                             dsSampleWeekdays = objWebServiceclient.GetSampleWeekDays(2, SelectDropDownItem(Convert.ToString(strFromDay)), SelectDropDownItem(Convert.ToString(strToDay)), 0, 0);
-                            // With no table or no rows, strFromDate and strToDate keep the values
-                            // from the previous schedule in this loop, or stay empty for the first
-                            // one. Empty dates then make Convert.ToDateTime throw if a
-                            // date-shifted report follows.
+                            // With no table or no rows, strFromDate and strToDate stay empty, and
+                            // the schedule fails with status 0.
                             if (dsSampleWeekdays.Tables.Count > 0)
                             {
 
@@ -153,8 +151,18 @@ namespace TimecheckReportSchedularService
                             // Report_FirstInPunchDifference and System_MultiLingual are moved back
                             // one day here. The query, the status rows and the formatted range built
                             // below all use the shifted dates.
-                            strFromDate = Convert.ToDateTime(strFromDate).AddDays(-1).ToShortDateString();
-                            strToDate = Convert.ToDateTime(strToDate).AddDays(-1).ToShortDateString();
+                            try
+                            {
+                                strFromDate = Convert.ToDateTime(strFromDate).AddDays(-1).ToShortDateString();
+                                strToDate = Convert.ToDateTime(strToDate).AddDays(-1).ToShortDateString();
+                            }
+                            catch (Exception)
+                            {
+                                // An empty or unparsable range fails this schedule alone, with
+                                // status 0 and no range; the loop goes on to the next schedule.
+                                objWebServiceclient.InsertEmailScheduleStatus(Convert.ToInt32(drSchedule["ScheduleId"]), "", "", System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                                continue;
+                            }
                         }
 
 
@@ -332,12 +340,17 @@ namespace TimecheckReportSchedularService
                     mMailMessage.Attachments.Add(attachment);
                 }
                 client.Send(mMailMessage);
+                mMailMessage.Dispose();
             }
             catch (Exception Ex)
             {
                 // The exception is rethrown so that LoadReport's case catch records status 0 for
                 // this schedule.
                 throw Ex;
+            }
+            finally
+            {
+                client.Dispose();
             }
         }
         public string LinkCreation(string Mailbody, int Authentication, int ScheduleId, string FromDate, string Todate, string Language, string DateFormat, string TimeFormat)
@@ -1336,17 +1349,13 @@ namespace TimecheckReportSchedularService
                                 strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                 TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                             }
-                            // On this path the status is recorded twice, here and again after the
-                            // else block. No empty-data check is made on the four leave and
-                            // permission sets, so an empty result still builds and sends the
-                            // report.
-                            objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                            // No empty-data check is made on the four leave and permission sets,
+                            // so an empty result still builds and sends the report.
                         }
                         else
                         {
-                            // This branch runs only when one of the four sets is null. It still
-                            // falls through to the status write below, so the status is 1 even
-                            // though no report was sent.
+                            // This branch runs only when one of the four sets is null. Like the
+                            // other reports, a "No Records Found" mail records status 1 below.
                             Subject = Subject + " -  No Records Found ";
                             TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
                         }
@@ -2166,14 +2175,21 @@ namespace TimecheckReportSchedularService
                         DataTable dtMonthYear = new DataTable();
                         dtMonthYear = objWebserviceclient.GetDateMonth(FromDate, ToDate);
                         // When GetDateMonth returns no row, strMonth, strYear, strDay and
-                        // strFromDate keep whatever an earlier schedule in this run left in the
-                        // fields. They stay null if no earlier schedule set them.
+                        // strFromDate are null, not what an earlier schedule in this run left in
+                        // the fields.
                         if (dtMonthYear.Rows.Count > 0)
                         {
                             strMonth = Convert.ToString(dtMonthYear.Rows[0]["Month"]);
                             strYear = Convert.ToString(dtMonthYear.Rows[0]["Year"]);
                             strDay = Convert.ToString(dtMonthYear.Rows[0]["TS"]);
                             strFromDate = Convert.ToString(dtMonthYear.Rows[0]["Fromdate"]);
+                        }
+                        else
+                        {
+                            strMonth = null;
+                            strYear = null;
+                            strDay = null;
+                            strFromDate = null;
                         }
                         Dsworkingdays = objWebserviceclient.SelectTotalWorkingDays(strMonth, strYear);
                         if (Dsworkingdays != null)
@@ -2732,6 +2748,9 @@ namespace TimecheckReportSchedularService
                     break;
 
             }
+            // Releases the document's engine job once the schedule is done.
+            rptDoc.Close();
+            rptDoc.Dispose();
         }
         public void EmailSendWithAttachment(string FileFormat, string EmailContent, string Subject, string ToEmail, string CCEmail, string ReportName, CrystalDecisions.CrystalReports.Engine.ReportDocument rptDoc)
         {
@@ -2744,7 +2763,7 @@ namespace TimecheckReportSchedularService
                     EmailContent = EmailContent.Replace("{Link}", "");
                 }
                 // FileFormat must be exactly PDF, Excel, RichText or Word. Any other value sends
-                // no mail and raises no error, and the caller still records status 1.
+                // no mail and throws, so the caller records status 0.
                 if (FileFormat == "PDF")
                 {
                     // The export file is written to D:\ under the report name. Two schedules of
@@ -2754,14 +2773,19 @@ namespace TimecheckReportSchedularService
 
                     System.Net.Mail.Attachment attachment = new System.Net.Mail.Attachment("D:\\" + ReportName + ".pdf");
 
-                    TriggerMail(EmailContent, Subject, ToEmail, CCEmail, attachment);
-                    // The attachment is disposed before the delete because it holds the exported
-                    // file open, and deleting it while open fails. The file is also left behind
-                    // when TriggerMail throws, since the exception skips these lines.
-                    attachment.Dispose();
-                    if (File.Exists("D:\\" + ReportName + ".pdf"))
+                    try
                     {
-                        File.Delete("D:\\" + ReportName + ".pdf");
+                        TriggerMail(EmailContent, Subject, ToEmail, CCEmail, attachment);
+                    }
+                    finally
+                    {
+                        // The attachment holds the exported file open, so it is disposed before the
+                        // delete. Both also run when TriggerMail throws.
+                        attachment.Dispose();
+                        if (File.Exists("D:\\" + ReportName + ".pdf"))
+                        {
+                            File.Delete("D:\\" + ReportName + ".pdf");
+                        }
                     }
 
 
@@ -2772,11 +2796,17 @@ namespace TimecheckReportSchedularService
 
                     System.Net.Mail.Attachment attachment = new System.Net.Mail.Attachment("D:\\" + ReportName + ".xls");
 
-                    TriggerMail(EmailContent, Subject, ToEmail, CCEmail, attachment);
-                    attachment.Dispose();
-                    if (File.Exists("D:\\" + ReportName + ".xls"))
+                    try
                     {
-                        File.Delete("D:\\" + ReportName + ".xls");
+                        TriggerMail(EmailContent, Subject, ToEmail, CCEmail, attachment);
+                    }
+                    finally
+                    {
+                        attachment.Dispose();
+                        if (File.Exists("D:\\" + ReportName + ".xls"))
+                        {
+                            File.Delete("D:\\" + ReportName + ".xls");
+                        }
                     }
                 }
                 else if (FileFormat == "RichText")
@@ -2785,11 +2815,17 @@ namespace TimecheckReportSchedularService
 
                     System.Net.Mail.Attachment attachment = new System.Net.Mail.Attachment("D:\\" + ReportName + ".rtf");
 
-                    TriggerMail(EmailContent, Subject, ToEmail, CCEmail, attachment);
-                    attachment.Dispose();
-                    if (File.Exists("D:\\" + ReportName + ".rtf"))
+                    try
                     {
-                        File.Delete("D:\\" + ReportName + ".rtf");
+                        TriggerMail(EmailContent, Subject, ToEmail, CCEmail, attachment);
+                    }
+                    finally
+                    {
+                        attachment.Dispose();
+                        if (File.Exists("D:\\" + ReportName + ".rtf"))
+                        {
+                            File.Delete("D:\\" + ReportName + ".rtf");
+                        }
                     }
                 }
                 else if (FileFormat == "Word")
@@ -2798,12 +2834,22 @@ namespace TimecheckReportSchedularService
 
                     System.Net.Mail.Attachment attachment = new System.Net.Mail.Attachment("D:\\" + ReportName + ".doc");
 
-                    TriggerMail(EmailContent, Subject, ToEmail, CCEmail, attachment);
-                    attachment.Dispose();
-                    if (File.Exists("D:\\" + ReportName + ".doc"))
+                    try
                     {
-                        File.Delete("D:\\" + ReportName + ".doc");
+                        TriggerMail(EmailContent, Subject, ToEmail, CCEmail, attachment);
                     }
+                    finally
+                    {
+                        attachment.Dispose();
+                        if (File.Exists("D:\\" + ReportName + ".doc"))
+                        {
+                            File.Delete("D:\\" + ReportName + ".doc");
+                        }
+                    }
+                }
+                else
+                {
+                    throw new Exception("File type " + FileFormat + " is not PDF, Excel, RichText or Word");
                 }
 
             }

@@ -126,6 +126,19 @@ namespace TimecheckReportSchedular.Tests
             Assert.Equal(new[] { new object[] { 1, Seed.Today, Seed.Today } }, Statuses(id));
         }
 
+        /// <summary>A file type other than the four names sends nothing and fails the schedule.</summary>
+        [Fact]
+        public void AnUnknownFileTypeWritesStatusZero()
+        {
+            int level = Start();
+            int id = Seed.Schedule("Daily", "Report_RawData", "pdf@localhost", companyId: level, fileType: "pdf");
+
+            Programs.ServicePass("Daily");
+
+            Assert.Empty(Mailbox.For("pdf@localhost"));
+            Assert.Equal(0, Statuses(id).Single()[0]);
+        }
+
         /// <summary>
         /// The first-in difference runs on the day before the schedule's range: its rows, its
         /// {Duration} and its status row, in either program.
