@@ -40,8 +40,7 @@ namespace TimecheckReportSchedular
         /// </summary>
         string ReportName1 = string.Empty, ScheduleName = string.Empty, CreatedBy = string.Empty, Duration = string.Empty, ExePath = string.Empty, strAppID = string.Empty;
         /// <summary>
-        /// Set only by the MustoRollReport branch and kept between calls, so a later run can see
-        /// values left by an earlier one.
+        /// Set only by the MustoRollReport branch, on each call.
         /// </summary>
         string strMonth, strYear, strDay, strFromDate;
         /// <summary>
@@ -882,13 +881,6 @@ namespace TimecheckReportSchedular
 
                 if (dsEmailSchedule.Tables[0].Rows.Count > 0)
                 {
-                    // These locals are declared outside the per-schedule loop. A schedule whose
-                    // date lookup returns no rows keeps the range of the schedule before it, and
-                    // the first such schedule gets empty strings.
-                    string strFromDate = string.Empty;
-                    string strToDate = string.Empty;
-                    string strFromDateInReport = string.Empty;
-                    string strToDateInReport = string.Empty;
                     //Multilingual
                     DataSet dsLanguage = new DataSet();
                     // Only row 0 is used, so a single active language applies to every schedule in
@@ -897,6 +889,13 @@ namespace TimecheckReportSchedular
 
                     foreach (DataRow row in dsEmailSchedule.Tables[0].Rows)
                     {
+                        // These locals are declared for each schedule. A schedule whose date
+                        // lookup returns no rows gets empty strings, not the range of the
+                        // schedule before it.
+                        string strFromDate = string.Empty;
+                        string strToDate = string.Empty;
+                        string strFromDateInReport = string.Empty;
+                        string strToDateInReport = string.Empty;
                         DataSet dsSchedule = new DataSet();
                         dsSchedule = objGetReports.GetEmailIdsForSendingEmail(Convert.ToInt32(row["ScheduleId"]));
 
@@ -979,12 +978,23 @@ namespace TimecheckReportSchedular
                                         // Parses with the CI culture set on the thread, so
                                         // strFromDate must be MM/dd/yyyy or another form that
                                         // culture accepts.
-                                        DateTime fromDate = Convert.ToDateTime(strFromDate);
-                                        fromDate = fromDate.AddDays(-1);
-                                        strFromDate = fromDate.ToShortDateString();
-                                        fromDate = Convert.ToDateTime(strToDate);
-                                        fromDate = fromDate.AddDays(-1);
-                                        strToDate = fromDate.ToShortDateString();
+                                        try
+                                        {
+                                            DateTime fromDate = Convert.ToDateTime(strFromDate);
+                                            fromDate = fromDate.AddDays(-1);
+                                            strFromDate = fromDate.ToShortDateString();
+                                            fromDate = Convert.ToDateTime(strToDate);
+                                            fromDate = fromDate.AddDays(-1);
+                                            strToDate = fromDate.ToShortDateString();
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                            // An empty or unparsable range fails this schedule
+                                            // alone, with status 0 and no range; the loop goes on.
+                                            objGetReports.InsertEmailScheduleStatus(Convert.ToInt32(row["ScheduleId"]), "", "", DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                                            WriteErrorToEventLog("Function :", "GetEmailSchedule --->" + ex.Message);
+                                            continue;
+                                        }
                                     }
 
                                     #region For Formatting the Dates with Date and Time Format
@@ -1147,6 +1157,7 @@ namespace TimecheckReportSchedular
                     smtpClient.Send(mailMessage);
                 }
                 #endregion
+                smtpClient.Dispose();
             }
             catch (Exception ex)
             {
@@ -1265,9 +1276,10 @@ namespace TimecheckReportSchedular
                             mailMessage.Attachments.Add(attachment);
                         }
 
-                        // The caller owns the attachment. EmailSendWithAttachment disposes it
-                        // after this returns.
+                        // Disposing the message also disposes the attachment, which
+                        // EmailSendWithAttachment disposes again after this returns.
                         SendMail(mailMessage, strPort, strHost, strSSLEnable, strMailAuthentication, strMailAuthenticateUser, strMailAuthenticatePassword);
+                        mailMessage.Dispose();
                     }
                     catch (Exception ex)
                     {
@@ -3094,7 +3106,7 @@ namespace TimecheckReportSchedular
                             DataSet ds = new DataSet();
                             DataTable dtD = new DataTable();
                             // The query returns Month, Year, TS and Fromdate, taken from row 0.
-                            // With no rows, the values left from an earlier call are used.
+                            // With no rows, the values are null, not those of an earlier call.
                             dtD = objGetReports.GetDateMonth(FromDate, ToDate);
                             if (dtD.Rows.Count > 0)
                             {
@@ -3102,6 +3114,13 @@ namespace TimecheckReportSchedular
                                 strYear = Convert.ToString(dtD.Rows[0]["Year"]);
                                 strDay = Convert.ToString(dtD.Rows[0]["TS"]);
                                 strFromDate = Convert.ToString(dtD.Rows[0]["Fromdate"]);
+                            }
+                            else
+                            {
+                                strMonth = null;
+                                strYear = null;
+                                strDay = null;
+                                strFromDate = null;
                             }
 
                             ds = objGetReports.SelectTotalWorkingDays(strMonth, strYear);
