@@ -34,9 +34,9 @@ namespace TimecheckReportSchedularService
         static void Main(string[] args)
         {
             Program obj = new Program();
-            GetReports objWebServiceclient = new GetReports();
+            GetReports objGetReports = new GetReports();
             DataSet ds = new DataSet();
-            ds = objWebServiceclient.Select_DateandTimeFormat();
+            ds = objGetReports.Select_DateandTimeFormat();
 
             Console.WriteLine("Daily");
             obj.GetEmailSchedule("Daily", ds.Tables[0].Rows[0]["DateFormat"].ToString(), ds.Tables[0].Rows[0]["TimeFormat"].ToString());//Daily Schedule
@@ -52,9 +52,9 @@ namespace TimecheckReportSchedularService
         /// </summary>
         public void GetEmailSchedule(string ScheduleBasis, string DateFormat, string TimeFormat)
         {
-            GetReports objWebServiceclient = new GetReports();
+            GetReports objGetReports = new GetReports();
             DataSet dsScheduleBasis = new DataSet();
-            dsScheduleBasis = objWebServiceclient.GetEmailSchedule(ScheduleBasis);
+            dsScheduleBasis = objGetReports.GetEmailSchedule(ScheduleBasis);
             DataSet dsdates = new DataSet();
 
             // Tables[0] is read without a table-count check, so a result with no tables throws and
@@ -62,7 +62,7 @@ namespace TimecheckReportSchedularService
             if (dsScheduleBasis.Tables[0].Rows.Count > 0)  //Checking if any record is exist
             {
                 DataSet dsActLang = new DataSet();
-                dsActLang = objWebServiceclient.GetActiveLanguage();
+                dsActLang = objGetReports.GetActiveLanguage();
 
                 // Only the first row of each schedule's mail data is used; any further rows are
                 // ignored. One schedule yields at most one mail.
@@ -75,7 +75,7 @@ namespace TimecheckReportSchedularService
                     string strToDateFormated = string.Empty;
 
                     DataSet dsEmailSchedule = new DataSet();
-                    dsEmailSchedule = objWebServiceclient.GetEmailIdsForSendingEmail(Convert.ToInt32(drSchedule["ScheduleId"]));
+                    dsEmailSchedule = objGetReports.GetEmailIdsForSendingEmail(Convert.ToInt32(drSchedule["ScheduleId"]));
 
                     // A schedule with no recipient data is skipped without a status record.
                     if (dsEmailSchedule != null && dsEmailSchedule.Tables.Count > 0 && dsEmailSchedule.Tables[0].Rows.Count > 0)
@@ -83,10 +83,10 @@ namespace TimecheckReportSchedularService
                         //Setting From Date and To Date According to Schedule Basis
                         if (ScheduleBasis == "Daily")
                         {
-                            // For a daily schedule the service supplies the range. If it returns
+                            // For a daily schedule GetDates supplies the range. If it returns
                             // no rows, the range falls back to today's date for both ends,
                             // formatted yyyy-MM-dd.
-                            dsdates = objWebServiceclient.GetDates(ScheduleBasis, 0, 0);
+                            dsdates = objGetReports.GetDates(ScheduleBasis, 0, 0);
 
                             if (dsdates.Tables[0].Rows.Count > 0)
                             {
@@ -110,7 +110,7 @@ namespace TimecheckReportSchedularService
                             // The day names from the schedule are turned into day numbers by
                             // SelectDropDownItem, and the two trailing zeros are unused date
                             // numbers. The result holds its dates in columns 1 and 2.
-                            dsSampleWeekdays = objWebServiceclient.GetSampleWeekDays(2, SelectDropDownItem(Convert.ToString(strFromDay)), SelectDropDownItem(Convert.ToString(strToDay)), 0, 0);
+                            dsSampleWeekdays = objGetReports.GetSampleWeekDays(2, SelectDropDownItem(Convert.ToString(strFromDay)), SelectDropDownItem(Convert.ToString(strToDay)), 0, 0);
                             // With no table or no rows, strFromDate and strToDate stay empty, and
                             // the schedule fails with status 0.
                             if (dsSampleWeekdays.Tables.Count > 0)
@@ -133,7 +133,7 @@ namespace TimecheckReportSchedularService
                             // Mode 3 selects a monthly range from the DateFrom and DateTo day
                             // numbers, and the day names are passed empty. ConvDateFrom and Year
                             // are computed but not passed.
-                            dsdates = objWebServiceclient.GetSampleWeekDays(3, "", "", DateFrom, DateTo);
+                            dsdates = objGetReports.GetSampleWeekDays(3, "", "", DateFrom, DateTo);
                             // Tables[0] is read without a table-count check, so a result with no
                             // tables throws here and ends the whole run.
                             if (dsdates.Tables[0].Rows.Count > 0)
@@ -160,16 +160,16 @@ namespace TimecheckReportSchedularService
                             {
                                 // An empty or unparsable range fails this schedule alone, with
                                 // status 0 and no range; the loop goes on to the next schedule.
-                                objWebServiceclient.InsertEmailScheduleStatus(Convert.ToInt32(drSchedule["ScheduleId"]), "", "", System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                                objGetReports.InsertEmailScheduleStatus(Convert.ToInt32(drSchedule["ScheduleId"]), "", "", System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                                 continue;
                             }
                         }
 
 
-                        // The service reformats the range for display. Slashes are turned into
+                        // GetDatesWithFormat reformats the range for display. Slashes are turned into
                         // hyphens, so "05/03/24" becomes "05-03-24". Without a row, the raw dates
                         // are shown as they are.
-                        dsDateFormat = objWebServiceclient.GetDatesWithFormat(strFromDate, strToDate);
+                        dsDateFormat = objGetReports.GetDatesWithFormat(strFromDate, strToDate);
                         if (dsDateFormat.Rows.Count > 0)
                         {
                             strFromDateFormated = Convert.ToString(dsDateFormat.Rows[0][0]);
@@ -237,9 +237,9 @@ namespace TimecheckReportSchedularService
 
         public void TriggerMail(string bodyContent, string subject, string ToEmail, string CCEmail, Attachment attachment)
         {
-            GetReports objWebserviceclient = new GetReports();
+            GetReports objGetReports = new GetReports();
             DataSet ds = new DataSet();
-            ds = objWebserviceclient.GetMailConfiguration();
+            ds = objGetReports.GetMailConfiguration();
             string strFromEmail = string.Empty;
             string strSMTPClientHost = string.Empty;
             string strStrSMTPclientPort = string.Empty;
@@ -422,14 +422,14 @@ namespace TimecheckReportSchedularService
         /// </summary>
         public void LoadReport(string ReportName, string Filters, string FromDate, string ToDate, string ToEmail, string CCEmail, int ScheduleId, string DateFormat, string TimeFormat, string Subject, string EmailContent, string FromDateInReport, string ToDateInReport, string LanguageName, int CompanyId, string ReportType, int EmailSendType, int Authentication, string FileFormat)
         {
-            GetReports objWebserviceclient = new GetReports();
+            GetReports objGetReports = new GetReports();
             CrystalDecisions.CrystalReports.Engine.ReportDocument rptDoc = new CrystalDecisions.CrystalReports.Engine.ReportDocument();
             HeaderInformation ObjHeader = new HeaderInformation();
 
             DataSet dsHeaderInfo = new DataSet();
             // Header information is fetched once per call and bound as Table_1 in every layout.
             // Detailed attendance fetches it again.
-            dsHeaderInfo = objWebserviceclient.getHeader(CompanyId);
+            dsHeaderInfo = objGetReports.getHeader(CompanyId);
 
             DataSet ds = new DataSet();
             // A stored Report_Late_Entry schedule can stand for four reports, chosen by
@@ -497,7 +497,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         if (ds != null)
                         {
 
@@ -536,7 +536,7 @@ namespace TimecheckReportSchedularService
                                         }
                                         rptDoc.Database.Tables["dt_Header"].SetDataSource(dsHeader);
                                         // The detail rows come from table 1 and the week-day rows
-                                        // from table 0, so the service must return at least two
+                                        // from table 0, so the procedure must return at least two
                                         // tables. The empty check above looks only at table 0.
                                         rptDoc.Database.Tables["Weekly_Work_Hours"].SetDataSource(ds.Tables[1]);
                                         rptDoc.Database.Tables["Table_1"].SetDataSource(dsHeaderInfo.Tables[0]);
@@ -559,7 +559,7 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
@@ -568,7 +568,7 @@ namespace TimecheckReportSchedularService
                                     // successful send.
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -579,7 +579,7 @@ namespace TimecheckReportSchedularService
                         // Any failure in building, exporting or mailing lands here and is recorded
                         // as status 0 for the schedule's range. The run moves on to the next
                         // schedule.
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
 
@@ -604,7 +604,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
 
                         if (ds != null)
                         {
@@ -654,13 +654,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -668,7 +668,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_GeneralMonthly_Attendance":
@@ -691,7 +691,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
 
                         if (ds != null)
                         {
@@ -726,13 +726,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -740,7 +740,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_All_Swipes":
@@ -763,7 +763,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         if (ds != null)
                         {
 
@@ -780,7 +780,7 @@ namespace TimecheckReportSchedularService
                                         // plain layout. The Arabic layout is used whatever the
                                         // setting.
                                         int status;
-                                        status = objWebserviceclient.ReturnAllSwiper();
+                                        status = objGetReports.ReturnAllSwiper();
                                         if (LanguageName == "Arabic")
                                         {
                                             rptDoc.Load(Path.GetFullPath("Reports\\MovementsEntry_AR.rpt"));
@@ -823,13 +823,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -837,7 +837,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_Detailed_Attendance":
@@ -860,7 +860,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         // These three columns are removed before the null and table checks below.
                         // A missing result or a missing column throws here, and the catch records
                         // status 0.
@@ -887,7 +887,7 @@ namespace TimecheckReportSchedularService
                                         dtTableColumn = ds.Tables[0];
                                         DataTable dtData = new DataTable();
                                         DataSet dscompany = new DataSet();
-                                        dscompany = objWebserviceclient.getHeader(CompanyId);
+                                        dscompany = objGetReports.getHeader(CompanyId);
 
                                         // Column reshaping runs only when the data has more than
                                         // 11 columns. With 15 columns, 20 - 15 = 5 string columns
@@ -976,13 +976,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -990,7 +990,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
 
@@ -1014,7 +1014,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
 
                         if (ds != null)
                         {
@@ -1066,13 +1066,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -1080,7 +1080,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_Employee_Shift_Allocation":
@@ -1107,7 +1107,7 @@ namespace TimecheckReportSchedularService
                         // empty check looks only at table 0 in both cases.
                         if (ReportType == "0")
                         {
-                            ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                            ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
 
                             if (ds != null)
                             {
@@ -1144,13 +1144,13 @@ namespace TimecheckReportSchedularService
                                             TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                         }
 
-                                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                     }
                                     else
                                     {
                                         Subject = Subject + " -  No Records Found ";
                                         TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                     }
 
                                 }
@@ -1158,7 +1158,7 @@ namespace TimecheckReportSchedularService
                         }
                         else
                         {
-                            ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                            ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
 
                             if (ds != null)
                             {
@@ -1195,13 +1195,13 @@ namespace TimecheckReportSchedularService
                                             TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                         }
 
-                                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                     }
                                     else
                                     {
                                         Subject = Subject + " -  No Records Found ";
                                         TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                     }
 
                                 }
@@ -1210,7 +1210,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_ShiftNotAllocated":
@@ -1233,7 +1233,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
 
                         if (ds != null)
                         {
@@ -1270,13 +1270,13 @@ namespace TimecheckReportSchedularService
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
 
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -1284,7 +1284,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "LeaveDetails":
@@ -1314,10 +1314,10 @@ namespace TimecheckReportSchedularService
                         // The four data sets are fetched under fixed names instead of ReportName.
                         // ReportType and Filters are shared, so all four use the same range and
                         // filters.
-                        leaveSuppr = objWebserviceclient.SelectReportData(Filters, "DailyReport-DailyLeave", ReportType);
-                        leaveunpl = objWebserviceclient.SelectReportData(Filters, "DailyReport-DailyLeaveUnplanned", ReportType);
-                        permissionSuppr = objWebserviceclient.SelectReportData(Filters, "DailyReport-DailyPermission", ReportType);
-                        permissionunpl = objWebserviceclient.SelectReportData(Filters, "DailyReport-DailyPermissionUnplanned", ReportType);
+                        leaveSuppr = objGetReports.SelectReportData(Filters, "DailyReport-DailyLeave", ReportType);
+                        leaveunpl = objGetReports.SelectReportData(Filters, "DailyReport-DailyLeaveUnplanned", ReportType);
+                        permissionSuppr = objGetReports.SelectReportData(Filters, "DailyReport-DailyPermission", ReportType);
+                        permissionunpl = objGetReports.SelectReportData(Filters, "DailyReport-DailyPermissionUnplanned", ReportType);
 
 
 
@@ -1359,12 +1359,12 @@ namespace TimecheckReportSchedularService
                             Subject = Subject + " -  No Records Found ";
                             TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
                         }
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                     }
 
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
 
@@ -1388,7 +1388,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         if (ds != null)
                         {
 
@@ -1423,13 +1423,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -1437,7 +1437,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_OnDutyEntry":
@@ -1460,7 +1460,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         if (ds != null)
                         {
 
@@ -1493,13 +1493,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -1507,7 +1507,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
 
@@ -1536,7 +1536,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         if (ds != null)
                         {
 
@@ -1569,13 +1569,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -1583,7 +1583,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_Late_Entry":
@@ -1606,7 +1606,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         if (ds != null)
                         {
 
@@ -1639,13 +1639,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -1653,7 +1653,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_Early_Exit":
@@ -1677,7 +1677,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         if (ds != null)
                         {
 
@@ -1710,13 +1710,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -1724,7 +1724,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_Late_Exit":
@@ -1748,7 +1748,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         if (ds != null)
                         {
 
@@ -1781,13 +1781,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -1795,7 +1795,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_Leave":
@@ -1818,7 +1818,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         if (ds != null)
                         {
 
@@ -1869,13 +1869,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -1883,7 +1883,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_Punctuality":
@@ -1906,7 +1906,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         if (ds != null)
                         {
 
@@ -1939,13 +1939,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -1953,7 +1953,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
 
@@ -1977,7 +1977,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         if (ds != null)
                         {
 
@@ -2010,13 +2010,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -2024,7 +2024,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_Permission":
@@ -2047,7 +2047,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         if (ds != null)
                         {
 
@@ -2080,13 +2080,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -2094,7 +2094,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_ManualTimeEntry":
@@ -2117,7 +2117,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         if (ds != null)
                         {
 
@@ -2150,13 +2150,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -2164,7 +2164,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "MustoRollReport":
@@ -2173,7 +2173,7 @@ namespace TimecheckReportSchedularService
                         int Workdays = 0;
                         DataSet Dsworkingdays = new DataSet();
                         DataTable dtMonthYear = new DataTable();
-                        dtMonthYear = objWebserviceclient.GetDateMonth(FromDate, ToDate);
+                        dtMonthYear = objGetReports.GetDateMonth(FromDate, ToDate);
                         // When GetDateMonth returns no row, strMonth, strYear, strDay and
                         // strFromDate are null, not what an earlier schedule in this run left in
                         // the fields.
@@ -2191,7 +2191,7 @@ namespace TimecheckReportSchedularService
                             strDay = null;
                             strFromDate = null;
                         }
-                        Dsworkingdays = objWebserviceclient.SelectTotalWorkingDays(strMonth, strYear);
+                        Dsworkingdays = objGetReports.SelectTotalWorkingDays(strMonth, strYear);
                         if (Dsworkingdays != null)
                         {
                             if (Dsworkingdays.Tables.Count > 0)
@@ -2290,11 +2290,11 @@ namespace TimecheckReportSchedularService
                         }
                         // ReportType "0" loads the summary layout on C-size paper. Other values
                         // load the in-out layout with default paper and extra range and display
-                        // parameters. Both bind table 1 as Table1, so the service must return two
+                        // parameters. Both bind table 1 as Table1, so the procedure must return two
                         // tables.
                         if (ReportType == "0")
                         {
-                            dsData = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                            dsData = objGetReports.SelectReportData(Filters, ReportName, ReportType);
 
                             if (dsData != null)
                             {
@@ -2332,13 +2332,13 @@ namespace TimecheckReportSchedularService
                                             strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                             TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                         }
-                                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                     }
                                     else
                                     {
                                         Subject = Subject + " -  No Records Found ";
                                         TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                     }
 
                                 }
@@ -2346,7 +2346,7 @@ namespace TimecheckReportSchedularService
                         }
                         else
                         {
-                            dsData1 = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                            dsData1 = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                             if (dsData1 != null)
                             {
 
@@ -2386,13 +2386,13 @@ namespace TimecheckReportSchedularService
                                             strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                             TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                         }
-                                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                     }
                                     else
                                     {
                                         Subject = Subject + " -  No Records Found ";
                                         TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                     }
 
                                 }
@@ -2403,7 +2403,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
 
@@ -2429,7 +2429,7 @@ namespace TimecheckReportSchedularService
                         dsHeader.Rows.Add(drrow);
                         DataSet ds1 = new DataSet();
                         DataSet ds2 = new DataSet();
-                        ds1 = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds1 = objGetReports.SelectReportData(Filters, ReportName, ReportType);
 
 
                         if (ds1 != null)
@@ -2470,13 +2470,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -2484,7 +2484,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_Overtime":
@@ -2510,7 +2510,7 @@ namespace TimecheckReportSchedularService
                         DataSet ds1 = new DataSet();
                         DataSet ds2 = new DataSet();
 
-                        ds1 = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds1 = objGetReports.SelectReportData(Filters, ReportName, ReportType);
 
                         if (ds1 != null)
                         {
@@ -2572,13 +2572,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -2586,7 +2586,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_LessHoursWorked":
@@ -2610,7 +2610,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        ds = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds = objGetReports.SelectReportData(Filters, ReportName, ReportType);
                         if (ds != null)
                         {
 
@@ -2659,13 +2659,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -2673,7 +2673,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
                 case "Report_FirstInPunchDifference":
@@ -2698,7 +2698,7 @@ namespace TimecheckReportSchedularService
                         dsHeader.Rows.Add(drrow);
                         DataSet ds1 = new DataSet();
 
-                        ds1 = objWebserviceclient.SelectReportData(Filters, ReportName, ReportType);
+                        ds1 = objGetReports.SelectReportData(Filters, ReportName, ReportType);
 
                         if (ds1 != null)
                         {
@@ -2729,13 +2729,13 @@ namespace TimecheckReportSchedularService
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
                                 else
                                 {
                                     Subject = Subject + " -  No Records Found ";
                                     TriggerMail(EmailContent, Subject, ToEmail, CCEmail, null);
-                                    objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
+                                    objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 1);
                                 }
 
                             }
@@ -2743,7 +2743,7 @@ namespace TimecheckReportSchedularService
                     }
                     catch (Exception Ex)
                     {
-                        objWebserviceclient.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
+                        objGetReports.InsertEmailScheduleStatus(ScheduleId, FromDate, ToDate, System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
                     }
                     break;
 
@@ -2862,7 +2862,7 @@ namespace TimecheckReportSchedularService
         }
 
         /// <summary>
-        /// Maps a day name to the number the week-day service expects: Sunday = 1 through Saturday
+        /// Maps a day name to the number GetSampleWeekDays expects: Sunday = 1 through Saturday
         /// = 7. Matching is exact and case-sensitive. Any other text, including an empty or
         /// lowercase name, falls back to "1", the Sunday value.
         /// </summary>
