@@ -875,9 +875,8 @@ namespace TimecheckReportSchedular
                 dsEmailSchedule = objGetReports.GetEmailSchedule(ScheduleBasis);
                 DataSet dsDatesForReport = new DataSet();
 
-                // This local hides the class field ExePath. Only this local is sent on as
-                // LoadReport's path argument.
-                string ExePath = string.Empty;
+                // The folder an attachment is written to, sent on as LoadReport's path argument.
+                string PDFGenerateLocation = string.Empty;
 
                 if (dsEmailSchedule.Tables[0].Rows.Count > 0)
                 {
@@ -1051,7 +1050,7 @@ namespace TimecheckReportSchedular
                                     //path where the PDF file to be saved while os Email send through attachment.
                                     if (Convert.ToString(ConfigurationSettings.AppSettings["PDFGenerateLocation"]) != string.Empty)
                                     {
-                                        ExePath = Convert.ToString(ConfigurationSettings.AppSettings["PDFGenerateLocation"]);
+                                        PDFGenerateLocation = Convert.ToString(ConfigurationSettings.AppSettings["PDFGenerateLocation"]);
                                     }
 
                                     // If the language query returns a table with no rows, neither
@@ -1066,7 +1065,7 @@ namespace TimecheckReportSchedular
                                                 Convert.ToInt32(dsSchedule.Tables[0].Rows[0]["ScheduleId"]), DateFormat, TimeFormat, dsSchedule.Tables[0].Rows[0]["Subject"].ToString(),
                                                 dsSchedule.Tables[0].Rows[0]["EmailContent"].ToString(), FromDate, ToDate, dsLanguage.Tables[0].Rows[0]["Language_Name"].ToString(), Convert.ToInt32(dsSchedule.Tables[0].Rows[0]["CompanyId"])
                                                 , dsSchedule.Tables[0].Rows[0]["ReportType"].ToString(), Convert.ToInt16(dsSchedule.Tables[0].Rows[0]["EmailSendType"]), Convert.ToInt16(dsSchedule.Tables[0].Rows[0]["Authentication"])
-                                                , dsSchedule.Tables[0].Rows[0]["FileType"].ToString(), ExePath);
+                                                , dsSchedule.Tables[0].Rows[0]["FileType"].ToString(), PDFGenerateLocation);
                                         }
                                     }
                                     else
@@ -1076,7 +1075,7 @@ namespace TimecheckReportSchedular
                                             Convert.ToInt32(dsSchedule.Tables[0].Rows[0]["ScheduleId"]), DateFormat, TimeFormat, dsSchedule.Tables[0].Rows[0]["Subject"].ToString(),
                                             dsSchedule.Tables[0].Rows[0]["EmailContent"].ToString(), FromDate, ToDate, "", Convert.ToInt32(dsSchedule.Tables[0].Rows[0]["CompanyId"])
                                             , dsSchedule.Tables[0].Rows[0]["ReportType"].ToString(), Convert.ToInt16(dsSchedule.Tables[0].Rows[0]["EmailSendType"]), Convert.ToInt16(dsSchedule.Tables[0].Rows[0]["Authentication"])
-                                            , dsSchedule.Tables[0].Rows[0]["FileType"].ToString(), ExePath);
+                                            , dsSchedule.Tables[0].Rows[0]["FileType"].ToString(), PDFGenerateLocation);
                                     }
                                 }
                             }
@@ -1297,7 +1296,7 @@ namespace TimecheckReportSchedular
         public string LinkCreation(string Mailbody, int Authentication, int ScheduleId, string FromDate, string Todate, string Language, string DateFormat, string TimeFormat)
         {
             string MailBodywithLink = string.Empty;
-            string ExePath = string.Empty;
+            string strLink = string.Empty;
             try
             {
                 MailBodywithLink = Mailbody;
@@ -1307,7 +1306,7 @@ namespace TimecheckReportSchedular
                 MailBodywithLink = MailBodywithLink + "{Link}";
                 // The VirualDirectory key (spelled this way) must exist. A missing key throws into
                 // the catch below.
-                ExePath = ConfigurationSettings.AppSettings["VirualDirectory"].ToString();
+                strLink = ConfigurationSettings.AppSettings["VirualDirectory"].ToString();
 
                 if (Authentication == 1)
                 {
@@ -1318,7 +1317,7 @@ namespace TimecheckReportSchedular
                         Link = "<br/><br/><b><a runat=\"server\" href=\"{LinkHref}\"><span>Click Here To Open the File</span></a></b> ";
                         if (Link.Contains("{LinkHref}"))
                         {
-                            href = "http://" + ExePath.Trim() + "/Index.aspx?ScheduleId=" + Encryption.Encrypt(ScheduleId.ToString(), "")
+                            href = "http://" + strLink.Trim() + "/Index.aspx?ScheduleId=" + Encryption.Encrypt(ScheduleId.ToString(), "")
                               + "&FromDate=" + Encryption.Encrypt(FromDate.ToString(), "") + "&ToDate=" + Encryption.Encrypt(Todate.ToString(), "");
                             Link = Link.Replace("{LinkHref}", href);
                         }
@@ -1335,7 +1334,7 @@ namespace TimecheckReportSchedular
                         if (Link.Contains("{LinkHref}"))
                         {
                             //Multilingual
-                            href = "http://" + ExePath.Trim() + "/Reports/TA_UI_Report_ReportViewer.aspx?ScheduleId=" + Encryption.Encrypt(ScheduleId.ToString(), "")
+                            href = "http://" + strLink.Trim() + "/Reports/TA_UI_Report_ReportViewer.aspx?ScheduleId=" + Encryption.Encrypt(ScheduleId.ToString(), "")
                                + "&Language=" + Encryption.Encrypt(Language, "") + "&FromDate=" + Encryption.Encrypt(FromDate.ToString(), "")
                                + "&ToDate=" + Encryption.Encrypt(Todate.ToString(), "") + "&DateFormat=" + Encryption.Encrypt(DateFormat.ToString(), "") + "&TimeFormat=" + Encryption.Encrypt(TimeFormat.ToString(), "");
                             Link = Link.Replace("{LinkHref}", href);
