@@ -11,7 +11,6 @@ using System.Security.Cryptography;
 /// </summary>
 public class GetReports
 {
-    private System.Resources.ResourceManager rm;
     string FromDate;
     string ToDate;
     int AllSwipesReportType = 0;
@@ -33,8 +32,7 @@ public class GetReports
         try
         {
             // Decrypted connection string
-            string connectionString = Cryptographys.Cryptography.GetDecryptedConnectionString();
-            return connectionString;
+            return Cryptographys.Cryptography.GetDecryptedConnectionString();
         }
         catch (Exception ex)
         {
@@ -255,33 +253,33 @@ public class GetReports
                 string[] hashParam = param.Split(HashTableSplitter);
                 // FromDate and ToDate are kept in fields because the shift allocation branch and
                 // TempShiftAllocation read them later. They must be set before the switch runs.
-                if (hashParam[0].ToString() == "@fromDat")
-                    FromDate = Convert.ToString(hashParam[1]);
+                if (hashParam[0] == "@fromDat")
+                    FromDate = hashParam[1];
 
-                if (hashParam[0].ToString() == "@ToDat")
-                    ToDate = Convert.ToString(hashParam[1]);
+                if (hashParam[0] == "@ToDat")
+                    ToDate = hashParam[1];
 
                 // For "DailyReport-Daily..." reports, a from date earlier than today is replaced
                 // by today's short date. Only the first match is replaced. Convert.ToDateTime
                 // parses using the current culture, so the date format in Filters must match it.
-                if (hashParam[0].ToString() == "@fromDat" && Convert.ToDateTime(hashParam[1]) < Convert.ToDateTime(System.DateTime.Now.ToShortDateString()) && DefaultDateInUse && ReportName.Contains("DailyReport-Daily"))
+                if (hashParam[0] == "@fromDat" && Convert.ToDateTime(hashParam[1]) < Convert.ToDateTime(System.DateTime.Now.ToShortDateString()) && DefaultDateInUse && ReportName.Contains("DailyReport-Daily"))
                 {
                     hashParam[1] = System.DateTime.Now.ToShortDateString();
                     hashParam[1] = hashParam[1].Replace('~', ',');
-                    hashtable1.Add(hashParam[0].ToString(), hashParam[1].ToString());
+                    hashtable1.Add(hashParam[0], hashParam[1]);
                     DefaultDateInUse = false;
                 }
                 else if (hashParam[0] != "@AllSwipesReportType")
                 {
                     hashParam[1] = hashParam[1].Replace('~', ',');
-                    hashtable1.Add(hashParam[0].ToString(), hashParam[1].ToString());
+                    hashtable1.Add(hashParam[0], hashParam[1]);
                 }
 
                 else
                 {
                     // "@AllSwipesReportType" is not sent to any procedure. It only chooses which
                     // all-swipes procedure runs.
-                    AllSwipesReportType = Convert.ToInt32(Convert.ToString(hashParam[1]));
+                    AllSwipesReportType = Convert.ToInt32(hashParam[1]);
 
                     if (AllSwipesReportType == 2 || AllSwipesReportType == 4)
                     {
@@ -289,7 +287,7 @@ public class GetReports
                         // that an earlier "@Type" does not make Add throw. A "@Type" that appears
                         // later in Filters still throws.
                         hashtable1.Remove("@Type");
-                        hashtable1.Add("@Type", hashParam[1].ToString());
+                        hashtable1.Add("@Type", hashParam[1]);
                     }
                 }
 
@@ -589,7 +587,6 @@ public class GetReports
                 case ("Report_Employee_Shift_Allocation"):
                     if (ReportType == "0")
                     {
-                        DataSet tempDs = new DataSet();
                         DataTable tempTable = new DataTable();
                         // The temporary allocation table is built before the main query. It runs
                         // with the same parameters and relies on FromDate and ToDate already being
@@ -726,12 +723,12 @@ public class GetReports
 
                                 }
                             }
-                            bool ifnotexist = false;
+                            bool rowExists = false;
                             if (tempTable != null)
                             {
                                 foreach (DataRow rwTemp in tempTable.Rows)
                                 {
-                                    ifnotexist = false;
+                                    rowExists = false;
                                     // Rows match on employee id, year and month name. Day cells
                                     // from the temporary table overwrite the main row unless they
                                     // are "0" or empty.
@@ -739,7 +736,7 @@ public class GetReports
                                     {
                                         if (rwTemp["Employee Id"].ToString() == rwFinal["Employee Id"].ToString() && rwTemp["Year"].ToString() == rwFinal["Year"].ToString() && rwTemp["Month"].ToString() == rwFinal["Month"].ToString())
                                         {
-                                            ifnotexist = true;
+                                            rowExists = true;
                                             for (int j = 0; j <= tempTable.Columns.Count - 1; j++)
                                             {
                                                 if (j > 3)
@@ -758,10 +755,9 @@ public class GetReports
                                     // A temporary row with no match is appended. ImportRow lines
                                     // up columns by name, and both tables were built with the same
                                     // names.
-                                    if (!ifnotexist)
+                                    if (!rowExists)
                                     {
-                                        DataRow rwTemp1 = rwTemp;
-                                        ShiftAllocationTable.ImportRow(rwTemp1);
+                                        ShiftAllocationTable.ImportRow(rwTemp);
                                     }
                                 }
                             }
@@ -835,12 +831,12 @@ public class GetReports
 
                 // DateTime.Parse uses the current culture. The FromDate and ToDate fields must
                 // have been set by SelectReportData first.
-                int fromHourDay = DateTime.Parse(Convert.ToString(FromDate)).Day;
-                int fromHourMonth = DateTime.Parse(Convert.ToString(FromDate)).Month;
-                int fromHourYear = DateTime.Parse(Convert.ToString(FromDate)).Year;
-                int toHourMonth = DateTime.Parse(Convert.ToString(ToDate)).Month;
-                int toHourDay = DateTime.Parse(Convert.ToString(ToDate)).Day;
-                int toHourYear = DateTime.Parse(Convert.ToString(ToDate)).Year;
+                int fromDay = DateTime.Parse(FromDate).Day;
+                int fromMonth = DateTime.Parse(FromDate).Month;
+                int fromYear = DateTime.Parse(FromDate).Year;
+                int toMonth = DateTime.Parse(ToDate).Month;
+                int toDay = DateTime.Parse(ToDate).Day;
+                int toYear = DateTime.Parse(ToDate).Year;
                 int rows = 0;
 
                 DataTable dtShift = new DataTable();
@@ -872,10 +868,10 @@ public class GetReports
                     // the main shift allocation table.
                     for (int j = 0; j <= tempDs.Tables[0].Columns.Count - 5; j++)
                     {
-                        if (j == 4 && Convert.ToInt32(rw["Month"]) == fromHourMonth)
+                        if (j == 4 && Convert.ToInt32(rw["Month"]) == fromMonth)
                         {
-                            if (Convert.ToInt32(rw["Year"]) == fromHourYear)
-                                j = fromHourDay + 3;
+                            if (Convert.ToInt32(rw["Year"]) == fromYear)
+                                j = fromDay + 3;
                         }
                         if (j > 3 && j < tempDs.Tables[0].Columns.Count - 5)
                         {
@@ -903,7 +899,7 @@ public class GetReports
                             tempTable.Rows[rows - 1][j] = rw["Gender"];
                         }
                         else tempTable.Rows[rows - 1][j] = rw[j];
-                        if ((toHourDay + 3 == j) && Convert.ToInt32(rw["Month"]) == toHourMonth && Convert.ToInt32(rw["Year"]) == toHourYear)
+                        if ((toDay + 3 == j) && Convert.ToInt32(rw["Month"]) == toMonth && Convert.ToInt32(rw["Year"]) == toYear)
                             j = tempDs.Tables[0].Columns.Count - 6;
                     }
                 }
@@ -924,7 +920,7 @@ public class GetReports
         {
             // An id of 0 returns a DataSet with one blank table, so callers that read Tables[0] do
             // not fail.
-            if (Convert.ToInt32(id) != 0)
+            if (id != 0)
             {
                 Hashtable htable1 = new Hashtable();
                 htable1.Add("@LevelId", id);
