@@ -581,7 +581,6 @@ namespace TimecheckReportSchedular
             string strHtml = "";
             string body = "";
 
-            string subject = "";
             try
             {
                 int j = 1;
@@ -954,10 +953,8 @@ namespace TimecheckReportSchedular
                                     #region Monthly Dates
                                     else if (ScheduleBasis == "Monthly")
                                     {
-                                        int thisMonth = DateTime.Now.Date.Month;
                                         int dateFrom = Convert.ToInt32(dsSchedule.Tables[0].Rows[0]["DateFrom"]);
                                         int dateTo = Convert.ToInt32(dsSchedule.Tables[0].Rows[0]["DateTo"]);
-                                        int Year = DateTime.Now.Year;
                                         // DateFrom and DateTo come from the schedule as day
                                         // numbers within the month.
                                         dsDatesForReport = objGetReports.GetSampleWeekDays(3, "", "", dateFrom, dateTo);
@@ -2655,7 +2652,6 @@ namespace TimecheckReportSchedular
                                                     }
                                                     k = k + 1;
                                                 }
-                                                int z = 0;
                                                 dtHeaderLabels.Rows.InsertAt(drNew, 0);
                                                 // From index 16 on, columns are renamed Field1,
                                                 // Field2 and so on, so the .rpt can bind them by
@@ -2668,13 +2664,6 @@ namespace TimecheckReportSchedular
                                                         dsReport.Tables[0].Columns[cnt].ColumnName = "Field" + i;
                                                         i = i + 1;
                                                     }
-                                                    else
-                                                    {
-                                                        z = 1;
-                                                    }
-                                                }
-                                                if (z == 0)
-                                                {
                                                 }
                                             }
                                             if (LanguageName == "Arabic")
@@ -3149,10 +3138,7 @@ namespace TimecheckReportSchedular
                             dtHeader.Rows.Add(dr);
 
                             DataSet dsMusterRoll = new DataSet();
-                            string sMonth = strMonth;
-                            string sYear = strYear;
                             dtHeader1 = new DataTable();
-                            string strTop = "";
 
                             DataColumn dcol1 = new DataColumn();
                             dcol1.ColumnName = "Name";
@@ -3344,7 +3330,6 @@ namespace TimecheckReportSchedular
                             dtHeader.Rows.Add(dr);
 
                             DataSet dsSummaryReport = new DataSet();
-                            DataSet dsReport1 = new DataSet();
 
                             dsSummaryReport = objGetReports.SelectReportData(Filters, ReportName, ReportType);
 
@@ -3420,7 +3405,6 @@ namespace TimecheckReportSchedular
                             dtHeader.Rows.Add(dr);
 
                             DataSet dsOverTimeReport = new DataSet();
-                            DataSet dsReport1 = new DataSet();
 
                             dsOverTimeReport = objGetReports.SelectReportData(Filters, ReportName, ReportType);
 

@@ -23,7 +23,6 @@ namespace TimecheckReportSchedularService
         string ScheduleName = string.Empty;
         string CreatedBy = string.Empty;
         string Duration = string.Empty;
-        string strLink;
         DataTable dsDateFormat = new DataTable();
 
         /// <summary>
@@ -103,7 +102,7 @@ namespace TimecheckReportSchedularService
                         else if (ScheduleBasis == "Weekly")
                         {
                             //Check for weekly schedules
-                            string strFromDay = dsEmailSchedule.Tables[0].Rows[0]["DayFrom"].ToString(); ;
+                            string strFromDay = dsEmailSchedule.Tables[0].Rows[0]["DayFrom"].ToString();
                             string strToDay = dsEmailSchedule.Tables[0].Rows[0]["DayTo"].ToString();
                             DataSet dsSampleWeekdays = new DataSet();
                             // The first argument 2 selects the weekly mode of GetSampleWeekDays.
@@ -126,13 +125,10 @@ namespace TimecheckReportSchedularService
                         else if (ScheduleBasis == "Monthly")
                         {
                             //Check for monthly schedules
-                            int ConvDateFrom = Convert.ToInt32(System.DateTime.Now.Date.Month);
                             int DateFrom = Convert.ToInt32(dsEmailSchedule.Tables[0].Rows[0]["DateFrom"]);
                             int DateTo = Convert.ToInt32(dsEmailSchedule.Tables[0].Rows[0]["DateTo"]);
-                            int Year = System.DateTime.Now.Year;
                             // Mode 3 selects a monthly range from the DateFrom and DateTo day
-                            // numbers, and the day names are passed empty. ConvDateFrom and Year
-                            // are computed but not passed.
+                            // numbers, and the day names are passed empty.
                             dsdates = objGetReports.GetSampleWeekDays(3, "", "", DateFrom, DateTo);
                             // Tables[0] is read without a table-count check, so a result with no
                             // tables throws here and ends the whole run.
@@ -555,7 +551,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -650,7 +646,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -722,7 +718,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -819,7 +815,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -928,7 +924,6 @@ namespace TimecheckReportSchedularService
                                                 }
                                                 FieldHeader++;
                                             }
-                                            int flagOther = 0;
                                             dtHeaderLabel.Rows.InsertAt(drHeaders, 0);
                                             // Columns from index 16 on are renamed Field1, Field2
                                             // and so on, in order, skipping "Others". With 20
@@ -942,14 +937,8 @@ namespace TimecheckReportSchedularService
                                                     ds.Tables[0].Columns[i].ColumnName = "Field" + FieldCount;
                                                     FieldCount++;
                                                 }
-                                                else
-                                                {
-                                                    flagOther = 1;
-                                                }
 
                                             }
-                                            if (flagOther == 0)
-                                            { }
                                         }
 
                                         if (LanguageName == "Arabic")
@@ -972,7 +961,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -1062,7 +1051,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -1139,7 +1128,7 @@ namespace TimecheckReportSchedularService
                                         }
                                         else
                                         {
-                                            string strbody = string.Empty; ;
+                                            string strbody = string.Empty;
                                             strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                             TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                         }
@@ -1190,7 +1179,7 @@ namespace TimecheckReportSchedularService
                                         }
                                         else
                                         {
-                                            string strbody = string.Empty; ;
+                                            string strbody = string.Empty;
                                             strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                             TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                         }
@@ -1265,7 +1254,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -1345,7 +1334,7 @@ namespace TimecheckReportSchedularService
                             }
                             else
                             {
-                                string strbody = string.Empty; ;
+                                string strbody = string.Empty;
                                 strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                 TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                             }
@@ -1419,7 +1408,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -1489,7 +1478,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -1565,7 +1554,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -1635,7 +1624,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -1706,7 +1695,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -1777,7 +1766,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -1865,7 +1854,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -1935,7 +1924,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -2006,7 +1995,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -2076,7 +2065,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -2146,7 +2135,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -2210,7 +2199,6 @@ namespace TimecheckReportSchedularService
                             }
                         }
 
-                        DataTable dtTotalOT = new DataTable();
                         DataTable dsHeader;
                         dsHeader = new DataTable();
                         dsHeader = ObjHeader.CreateHeader();
@@ -2231,11 +2219,7 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
 
-                        DataSet ds1 = new DataSet();
-                        string month = strMonth;
-                        string year = strYear;
                         DataTable dtt1 = new DataTable();
-                        string allleave = "";
                         DataColumn DCname = new DataColumn();
                         DCname.ColumnName = "Name";
                         dtt1.Columns.Add(DCname);
@@ -2328,7 +2312,7 @@ namespace TimecheckReportSchedularService
                                         }
                                         else
                                         {
-                                            string strbody = string.Empty; ;
+                                            string strbody = string.Empty;
                                             strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                             TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                         }
@@ -2382,7 +2366,7 @@ namespace TimecheckReportSchedularService
                                         }
                                         else
                                         {
-                                            string strbody = string.Empty; ;
+                                            string strbody = string.Empty;
                                             strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                             TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                         }
@@ -2428,7 +2412,6 @@ namespace TimecheckReportSchedularService
                         drrow["ToDate"] = ToDateInReport;
                         dsHeader.Rows.Add(drrow);
                         DataSet ds1 = new DataSet();
-                        DataSet ds2 = new DataSet();
                         ds1 = objGetReports.SelectReportData(Filters, ReportName, ReportType);
 
 
@@ -2466,7 +2449,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -2508,7 +2491,6 @@ namespace TimecheckReportSchedularService
                         dsHeader.Rows.Add(drrow);
 
                         DataSet ds1 = new DataSet();
-                        DataSet ds2 = new DataSet();
 
                         ds1 = objGetReports.SelectReportData(Filters, ReportName, ReportType);
 
@@ -2568,7 +2550,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -2655,7 +2637,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
@@ -2725,7 +2707,7 @@ namespace TimecheckReportSchedularService
                                     }
                                     else
                                     {
-                                        string strbody = string.Empty; ;
+                                        string strbody = string.Empty;
                                         strbody = LinkCreation(EmailContent, Authentication, ScheduleId, FromDateInReport, ToDateInReport, LanguageName, DateFormat, TimeFormat);
                                         TriggerMail(strbody, Subject, ToEmail, CCEmail, null);
                                     }
