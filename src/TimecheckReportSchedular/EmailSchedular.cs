@@ -416,32 +416,32 @@ namespace TimecheckReportSchedular
                     try
                     {
 
-                        DataTable dsExportToExcel = new DataTable();
+                        DataTable dtApplications = new DataTable();
                         // This is the same DataTable as ds.Tables[0], not a copy, so the RowFilter
                         // below also changes what ds.Tables[0].DefaultView shows.
-                        dsExportToExcel = ds.Tables[0];
+                        dtApplications = ds.Tables[0];
                         string EmpId = Convert.ToString(ds.Tables[0].Rows[i]["Employee_Id"]);
                         // The filter is built by concatenating the value. It works for numeric
                         // ids. A non-numeric id makes the filter expression fail.
-                        dsExportToExcel.DefaultView.RowFilter = "Employee_Id=" + EmpId;
+                        dtApplications.DefaultView.RowFilter = "Employee_Id=" + EmpId;
 
                         strMessage = strMessage + "<br><br>" + PermissionHeaderScript("");
 
 
                         // With several rows for the employee, all of them are gathered into one
                         // mail. With exactly one row, the else branch uses row i directly.
-                        if (dsExportToExcel.DefaultView.Count > 1)
+                        if (dtApplications.DefaultView.Count > 1)
                         {
                             int k = 0;
-                            foreach (DataRowView dr in dsExportToExcel.DefaultView)
+                            foreach (DataRowView dr in dtApplications.DefaultView)
                             {
 
                                 // strAppID collects the ids as a comma list, for example
                                 // "12,15,19", passed as @Appid.
                                 if (strAppID == "")
-                                    strAppID = Convert.ToString(dsExportToExcel.Rows[k]["Permission_Id"]);
+                                    strAppID = Convert.ToString(dtApplications.Rows[k]["Permission_Id"]);
                                 else
-                                    strAppID = strAppID + "," + Convert.ToString(dsExportToExcel.Rows[k]["Permission_Id"]);
+                                    strAppID = strAppID + "," + Convert.ToString(dtApplications.Rows[k]["Permission_Id"]);
                                 strMessage += "<tr>";
                                 strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
                                 strMessage += j;
@@ -449,20 +449,20 @@ namespace TimecheckReportSchedular
 
 
                                 strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                                strMessage += Convert.ToString(dsExportToExcel.Rows[k]["Permission_Date"]);
+                                strMessage += Convert.ToString(dtApplications.Rows[k]["Permission_Date"]);
                                 strMessage += "</font></td>";
 
                                 strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                                strMessage += Convert.ToString(dsExportToExcel.Rows[k]["Permission_FromTime"]);
+                                strMessage += Convert.ToString(dtApplications.Rows[k]["Permission_FromTime"]);
                                 strMessage += "</font></td>";
 
                                 strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                                strMessage += Convert.ToString(dsExportToExcel.Rows[k]["Permission_ToTime"]);
+                                strMessage += Convert.ToString(dtApplications.Rows[k]["Permission_ToTime"]);
                                 strMessage += "</font></td>";
 
 
                                 strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center'><font face='Arial' size='2'>";
-                                strMessage += Convert.ToString(dsExportToExcel.Rows[k]["Permission_Status"]);
+                                strMessage += Convert.ToString(dtApplications.Rows[k]["Permission_Status"]);
                                 strMessage += "</font></td>";
 
                                 strMessage += "</tr>";
@@ -471,33 +471,33 @@ namespace TimecheckReportSchedular
                             }
                             // Together with the loop's own increment, i moves past the whole
                             // group.
-                            i = i + dsExportToExcel.DefaultView.Count - 1;
+                            i = i + dtApplications.DefaultView.Count - 1;
                             j = 1;
 
                         }
                         else
                         {
-                            strAppID = Convert.ToString(dsExportToExcel.Rows[i]["Permission_Id"]);
+                            strAppID = Convert.ToString(dtApplications.Rows[i]["Permission_Id"]);
                             strMessage += "<tr>";
                             strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
                             strMessage += j;
                             strMessage += "</font></td>";
 
                             strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                            strMessage += Convert.ToString(dsExportToExcel.Rows[i]["Permission_Date"]);
+                            strMessage += Convert.ToString(dtApplications.Rows[i]["Permission_Date"]);
                             strMessage += "</font></td>";
 
                             strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                            strMessage += Convert.ToString(dsExportToExcel.Rows[i]["Permission_FromTime"]);
+                            strMessage += Convert.ToString(dtApplications.Rows[i]["Permission_FromTime"]);
                             strMessage += "</font></td>";
 
                             strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                            strMessage += Convert.ToString(dsExportToExcel.Rows[i]["Permission_ToTime"]);
+                            strMessage += Convert.ToString(dtApplications.Rows[i]["Permission_ToTime"]);
                             strMessage += "</font></td>";
 
 
                             strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                            strMessage += Convert.ToString(dsExportToExcel.Rows[i]["Permission_Status"]);
+                            strMessage += Convert.ToString(dtApplications.Rows[i]["Permission_Status"]);
                             strMessage += "</font></td>";
 
                             strMessage += "</tr>";
@@ -597,26 +597,26 @@ namespace TimecheckReportSchedular
                     {
 
 
-                        DataTable dsExportToExcel = new DataTable();
-                        dsExportToExcel = ds.Tables[0];
+                        DataTable dtApplications = new DataTable();
+                        dtApplications = ds.Tables[0];
                         // The RowFilter set below changes ds.Tables[0].DefaultView, because both
                         // names refer to the same table.
                         string EmpId = Convert.ToString(ds.Tables[0].Rows[i]["Employee_Id"]);
-                        dsExportToExcel.DefaultView.RowFilter = "Employee_Id=" + EmpId;
+                        dtApplications.DefaultView.RowFilter = "Employee_Id=" + EmpId;
 
                         strMessage = strMessage + "<br><br>" + HeaderScript("");
 
 
-                        if (dsExportToExcel.DefaultView.Count > 1)
+                        if (dtApplications.DefaultView.Count > 1)
                         {
                             int k = 0;
-                            foreach (DataRowView dr in dsExportToExcel.DefaultView)
+                            foreach (DataRowView dr in dtApplications.DefaultView)
                             {
 
                                 if (strAppID == "")
-                                    strAppID = Convert.ToString(dsExportToExcel.Rows[k]["LeaveApplication_Id"]);
+                                    strAppID = Convert.ToString(dtApplications.Rows[k]["LeaveApplication_Id"]);
                                 else
-                                    strAppID = strAppID + "," + Convert.ToString(dsExportToExcel.Rows[k]["LeaveApplication_Id"]);
+                                    strAppID = strAppID + "," + Convert.ToString(dtApplications.Rows[k]["LeaveApplication_Id"]);
                                 strMessage += "<tr>";
                                 strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
                                 strMessage += j;
@@ -624,27 +624,27 @@ namespace TimecheckReportSchedular
 
 
                                 strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                                strMessage += Convert.ToString(dsExportToExcel.Rows[k]["LeaveType"]);
+                                strMessage += Convert.ToString(dtApplications.Rows[k]["LeaveType"]);
                                 strMessage += "</font></td>";
 
                                 strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                                strMessage += Convert.ToString(dsExportToExcel.Rows[k]["Leave_FromDate"]);
+                                strMessage += Convert.ToString(dtApplications.Rows[k]["Leave_FromDate"]);
                                 strMessage += "</font></td>";
 
                                 strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                                strMessage += Convert.ToString(dsExportToExcel.Rows[k]["Leave_ToDate"]);
+                                strMessage += Convert.ToString(dtApplications.Rows[k]["Leave_ToDate"]);
                                 strMessage += "</font></td>";
 
                                 strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                                strMessage += Convert.ToString(dsExportToExcel.Rows[k]["Leave_SessionFrom"]);
+                                strMessage += Convert.ToString(dtApplications.Rows[k]["Leave_SessionFrom"]);
                                 strMessage += "</font></td>";
 
                                 strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                                strMessage += Convert.ToString(dsExportToExcel.Rows[k]["Leave_SessionTo"]);
+                                strMessage += Convert.ToString(dtApplications.Rows[k]["Leave_SessionTo"]);
                                 strMessage += "</font></td>";
 
                                 strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center'><font face='Arial' size='2'>";
-                                strMessage += Convert.ToString(dsExportToExcel.Rows[k]["Status"]);
+                                strMessage += Convert.ToString(dtApplications.Rows[k]["Status"]);
                                 strMessage += "</font></td>";
 
                                 strMessage += "</tr>";
@@ -653,40 +653,40 @@ namespace TimecheckReportSchedular
                             }
                             // Together with the loop's own increment, this moves i past the whole
                             // group, just as in the permission version.
-                            i = i + dsExportToExcel.DefaultView.Count - 1;
+                            i = i + dtApplications.DefaultView.Count - 1;
                             j = 1;
 
                         }
                         else
                         {
-                            strAppID = Convert.ToString(dsExportToExcel.Rows[i]["LeaveApplication_Id"]);
+                            strAppID = Convert.ToString(dtApplications.Rows[i]["LeaveApplication_Id"]);
                             strMessage += "<tr>";
                             strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
                             strMessage += j;
                             strMessage += "</font></td>";
 
                             strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                            strMessage += Convert.ToString(dsExportToExcel.Rows[i]["LeaveType"]);
+                            strMessage += Convert.ToString(dtApplications.Rows[i]["LeaveType"]);
                             strMessage += "</font></td>";
 
                             strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                            strMessage += Convert.ToString(dsExportToExcel.Rows[i]["Leave_FromDate"]);
+                            strMessage += Convert.ToString(dtApplications.Rows[i]["Leave_FromDate"]);
                             strMessage += "</font></td>";
 
                             strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                            strMessage += Convert.ToString(dsExportToExcel.Rows[i]["Leave_ToDate"]);
+                            strMessage += Convert.ToString(dtApplications.Rows[i]["Leave_ToDate"]);
                             strMessage += "</font></td>";
 
                             strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                            strMessage += Convert.ToString(dsExportToExcel.Rows[i]["Leave_SessionFrom"]);
+                            strMessage += Convert.ToString(dtApplications.Rows[i]["Leave_SessionFrom"]);
                             strMessage += "</font></td>";
 
                             strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                            strMessage += Convert.ToString(dsExportToExcel.Rows[i]["Leave_SessionTo"]);
+                            strMessage += Convert.ToString(dtApplications.Rows[i]["Leave_SessionTo"]);
                             strMessage += "</font></td>";
 
                             strMessage += "<td height='19' bgcolor='AliceBlue' width='120px' align='center' style='border-color:#666666'><font face='Arial' size='2'>";
-                            strMessage += Convert.ToString(dsExportToExcel.Rows[i]["Status"]);
+                            strMessage += Convert.ToString(dtApplications.Rows[i]["Status"]);
                             strMessage += "</font></td>";
 
                             strMessage += "</tr>";
@@ -2611,9 +2611,6 @@ namespace TimecheckReportSchedular
                                         {
                                             DataTable dtHeaderLabels = new DataTable();
                                             dtHeaderLabels.TableName = "HeaderLabels";
-                                            DataTable dtSource = new DataTable();
-                                            dtSource = dsReport.Tables[0];
-                                            DataTable dtDynamicData = new DataTable();
                                             DataSet ds = new DataSet();
                                             ds = objGetReports.getHeader(CompanyId);
 

@@ -879,9 +879,6 @@ namespace TimecheckReportSchedularService
                                         // text bound as HeaderLabels.
                                         DataTable dtHeaderLabel = new DataTable();
                                         dtHeaderLabel.TableName = "HeaderLabels";
-                                        DataTable dtTableColumn = new DataTable();
-                                        dtTableColumn = ds.Tables[0];
-                                        DataTable dtData = new DataTable();
                                         DataSet dscompany = new DataSet();
                                         dscompany = objGetReports.getHeader(CompanyId);
 
@@ -896,9 +893,9 @@ namespace TimecheckReportSchedularService
                                             {
                                                 // The padding tops up to 20 columns even though the
                                                 // check above admits up to 20. With 20 columns
-                                                // MColln is 0 and the loop does not run.
-                                                int MColln = 20 - ds.Tables[0].Columns.Count;
-                                                for (int k = 0; k < MColln; k++)
+                                                // intCount is 0 and the loop does not run.
+                                                int intCount = 20 - ds.Tables[0].Columns.Count;
+                                                for (int k = 0; k < intCount; k++)
                                                 {
                                                     ds.Tables[0].Columns.Add(new DataColumn("iField" + OtherCount, System.Type.GetType("System.String")));
                                                     OtherCount++;
