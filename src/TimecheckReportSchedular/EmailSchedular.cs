@@ -215,7 +215,7 @@ namespace TimecheckReportSchedular
             // it, and an empty result throws before any schedule runs.
             ds = objGetReports.Select_DateandTimeFormat();
             
-            ExePath = System.Windows.Forms.Application.ExecutablePath.ToString();
+            ExePath = System.Windows.Forms.Application.ExecutablePath;
             // Turns "<install folder>\TimecheckReportSchedular.exe" into "<install
             // folder>\Reports\". LoadReport loads every .rpt file from this field. The match is
             // case-sensitive, so a renamed exe leaves the path unchanged.
@@ -392,7 +392,7 @@ namespace TimecheckReportSchedular
             }
             catch (Exception ex)
             {
-                WriteErrorToEventLog("GetLeaveRemainder", ex.Message.ToString());
+                WriteErrorToEventLog("GetLeaveRemainder", ex.Message);
             }
         }
 
@@ -934,8 +934,8 @@ namespace TimecheckReportSchedular
                                         // Day names map to 1 for Sunday up to 7 for Saturday
                                         // through SelectDropDownItem, and an unknown name maps to
                                         // 1.
-                                        dsDates = objGetReports.GetSampleWeekDays(2, SelectDropDownItem(Convert.ToString(WeekDayFrom))
-                                            , SelectDropDownItem(Convert.ToString(WeekDayTo)), 0, 0);
+                                        dsDates = objGetReports.GetSampleWeekDays(2, SelectDropDownItem(WeekDayFrom)
+                                            , SelectDropDownItem(WeekDayTo), 0, 0);
 
                                         if (dsDates.Tables.Count > 0)
                                         {
@@ -1315,7 +1315,7 @@ namespace TimecheckReportSchedular
                         if (Link.Contains("{LinkHref}"))
                         {
                             href = "http://" + strLink.Trim() + "/Index.aspx?ScheduleId=" + Encryption.Encrypt(ScheduleId.ToString(), "")
-                              + "&FromDate=" + Encryption.Encrypt(FromDate.ToString(), "") + "&ToDate=" + Encryption.Encrypt(Todate.ToString(), "");
+                              + "&FromDate=" + Encryption.Encrypt(FromDate, "") + "&ToDate=" + Encryption.Encrypt(Todate, "");
                             Link = Link.Replace("{LinkHref}", href);
                         }
                         MailBodywithLink = MailBodywithLink.Replace("{Link}", Link);
@@ -1332,8 +1332,8 @@ namespace TimecheckReportSchedular
                         {
                             //Multilingual
                             href = "http://" + strLink.Trim() + "/Reports/TA_UI_Report_ReportViewer.aspx?ScheduleId=" + Encryption.Encrypt(ScheduleId.ToString(), "")
-                               + "&Language=" + Encryption.Encrypt(Language, "") + "&FromDate=" + Encryption.Encrypt(FromDate.ToString(), "")
-                               + "&ToDate=" + Encryption.Encrypt(Todate.ToString(), "") + "&DateFormat=" + Encryption.Encrypt(DateFormat.ToString(), "") + "&TimeFormat=" + Encryption.Encrypt(TimeFormat.ToString(), "");
+                               + "&Language=" + Encryption.Encrypt(Language, "") + "&FromDate=" + Encryption.Encrypt(FromDate, "")
+                               + "&ToDate=" + Encryption.Encrypt(Todate, "") + "&DateFormat=" + Encryption.Encrypt(DateFormat, "") + "&TimeFormat=" + Encryption.Encrypt(TimeFormat, "");
                             Link = Link.Replace("{LinkHref}", href);
                         }
                         MailBodywithLink = MailBodywithLink.Replace("{Link}", Link);

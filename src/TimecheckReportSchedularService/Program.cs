@@ -109,7 +109,7 @@ namespace TimecheckReportSchedularService
                             // The day names from the schedule are turned into day numbers by
                             // SelectDropDownItem, and the two trailing zeros are unused date
                             // numbers. The result holds its dates in columns 1 and 2.
-                            dsSampleWeekdays = objGetReports.GetSampleWeekDays(2, SelectDropDownItem(Convert.ToString(strFromDay)), SelectDropDownItem(Convert.ToString(strToDay)), 0, 0);
+                            dsSampleWeekdays = objGetReports.GetSampleWeekDays(2, SelectDropDownItem(strFromDay), SelectDropDownItem(strToDay), 0, 0);
                             // With no table or no rows, strFromDate and strToDate stay empty, and
                             // the schedule fails with status 0.
                             if (dsSampleWeekdays.Tables.Count > 0)
@@ -376,7 +376,7 @@ namespace TimecheckReportSchedularService
                     {
                         // The link is plain http, built from the host above with no trailing-slash
                         // handling. A setting that ends in "/" gives "//Index.aspx".
-                        strLinkHref = "http://" + strLink.Trim() + "/Index.aspx?ScheduleId=" + Encryption.Encrypt(Convert.ToString(ScheduleId), "") + "&FromDate=" + Encryption.Encrypt(Convert.ToString(FromDate), "") + "&ToDate=" + Encryption.Encrypt(Convert.ToString(Todate), "");
+                        strLinkHref = "http://" + strLink.Trim() + "/Index.aspx?ScheduleId=" + Encryption.Encrypt(Convert.ToString(ScheduleId), "") + "&FromDate=" + Encryption.Encrypt(FromDate, "") + "&ToDate=" + Encryption.Encrypt(Todate, "");
                         strLinkMain = strLinkMain.Replace("{LinkHref}", strLinkHref);
                     }
                     strbody = strbody.Replace("{Link}", strLinkMain);
@@ -391,7 +391,7 @@ namespace TimecheckReportSchedularService
                     strLinkMain = "<br/><br/><b><a runat=\"server\" href=\"{LinkHref}\"><span>Click Here To Open the File</span></a></b> ";
                     if (strLinkMain.Contains("{LinkHref}"))
                     {
-                        strLinkHref = "http://" + strLink.Trim() + "/Reports/TA_UI_Report_ReportViewer.aspx?ScheduleId=" + Encryption.Encrypt(Convert.ToString(ScheduleId), "") + "&Language=" + Encryption.Encrypt(Language, "") + "&FromDate=" + Encryption.Encrypt(Convert.ToString(FromDate), "") + "&ToDate=" + Encryption.Encrypt(Convert.ToString(Todate), "") + "&DateFormat=" + Encryption.Encrypt(Convert.ToString(DateFormat), "") + "&TimeFormat=" + Encryption.Encrypt(Convert.ToString(TimeFormat), "");
+                        strLinkHref = "http://" + strLink.Trim() + "/Reports/TA_UI_Report_ReportViewer.aspx?ScheduleId=" + Encryption.Encrypt(Convert.ToString(ScheduleId), "") + "&Language=" + Encryption.Encrypt(Language, "") + "&FromDate=" + Encryption.Encrypt(FromDate, "") + "&ToDate=" + Encryption.Encrypt(Todate, "") + "&DateFormat=" + Encryption.Encrypt(DateFormat, "") + "&TimeFormat=" + Encryption.Encrypt(TimeFormat, "");
                         strLinkMain = strLinkMain.Replace("{LinkHref}", strLinkHref);
                     }
                     strbody = strbody.Replace("{Link}", strLinkMain);
@@ -775,31 +775,31 @@ namespace TimecheckReportSchedularService
                                         // without matched, 4 = other. Any other value loads the
                                         // plain layout. The Arabic layout is used whatever the
                                         // setting.
-                                        int status;
-                                        status = objGetReports.ReturnAllSwiper();
+                                        int intReportFormat;
+                                        intReportFormat = objGetReports.ReturnAllSwiper();
                                         if (LanguageName == "Arabic")
                                         {
                                             rptDoc.Load(Path.GetFullPath("Reports\\MovementsEntry_AR.rpt"));
                                         }
                                         else
                                         {
-                                            if (status == 1)
+                                            if (intReportFormat == 1)
                                             {
                                                 rptDoc.Load(Path.GetFullPath("Reports\\RptMovementEntry_FirstAndLast.rpt"));
                                             }
-                                            else if (status == 2)
+                                            else if (intReportFormat == 2)
                                             {
                                                 rptDoc.Load(Path.GetFullPath("Reports\\MatchedMovementsEntry.rpt"));
                                             }
-                                            else if (status == 3)
+                                            else if (intReportFormat == 3)
                                             {
                                                 rptDoc.Load(Path.GetFullPath("Reports\\MovementsEntryWithOutMatched.rpt"));
                                             }
-                                            else if (status == 4)
+                                            else if (intReportFormat == 4)
                                             {
                                                 rptDoc.Load(Path.GetFullPath("Reports\\OtherMovementsEntry.rpt"));
                                             }
-                                            else if (status != 1)
+                                            else if (intReportFormat != 1)
                                             {
                                                 rptDoc.Load(Path.GetFullPath("Reports\\MovementsEntry.rpt"));
                                             }
