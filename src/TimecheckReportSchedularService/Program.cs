@@ -238,12 +238,12 @@ namespace TimecheckReportSchedularService
             ds = objGetReports.GetMailConfiguration();
             string strFromEmail = string.Empty;
             string strSMTPClientHost = string.Empty;
-            string strStrSMTPclientPort = string.Empty;
+            string strSMTPClientPort = string.Empty;
             if (ds.Tables[0].Rows.Count > 0)
             {
                 strFromEmail = ds.Tables[0].Rows[0]["FromEmailId"].ToString();
                 strSMTPClientHost = ds.Tables[0].Rows[0]["SMTPClientHost"].ToString();
-                strStrSMTPclientPort = ds.Tables[0].Rows[0]["SMTPPort"].ToString();
+                strSMTPClientPort = ds.Tables[0].Rows[0]["SMTPPort"].ToString();
             }
             else
             {
@@ -258,7 +258,7 @@ namespace TimecheckReportSchedularService
             // Convert.ToInt32 throws on an empty or non-numeric port. With no configuration row
             // the port stays empty, so this throws before the try, and the caller records status
             // 0.
-            client.Port = Convert.ToInt32(strStrSMTPclientPort);
+            client.Port = Convert.ToInt32(strSMTPClientPort);
             try
             {
                 // Placeholders are filled from instance fields that GetEmailSchedule sets for the
